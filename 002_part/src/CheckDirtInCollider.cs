@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Es.InkPainter;
-using Es.InkPainter.Sample;
 
 public class CheckDirtInCollider : MonoBehaviour
 {

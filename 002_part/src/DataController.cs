@@ -5,30 +5,6 @@ using UnityEngine.SceneManagement;
 using Calnoro.Net;
 using Calnoro.SkillArcade;
 
-/// <summary>
-/// One level's saved state. New entries start locked and unplayed, with zero stars.
-/// </summary>
-[System.Serializable]
-public class LevelData
-{
-    public string levelName;
-
-    public bool isLocked = true;
-    public bool playedOnce = false;
-    public int numberOfStars;
-    
-}
-
-/// <summary>
-/// JsonUtility cannot serialize a bare list at top level, so the levels sit in this wrapper.
-/// </summary>
-[System.Serializable]
-public class Levels
-{
-    public List<LevelData> levels = new List<LevelData>();
-
-}
-
 public class DataController : MonoBehaviour
 {
     public static DataController instance;

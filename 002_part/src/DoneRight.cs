@@ -1,6 +1,4 @@
 using UnityEngine;
-using Es.InkPainter;
-using Es.InkPainter.Sample;
 
 public class DoneRight : MonoBehaviour
 {

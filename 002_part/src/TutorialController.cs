@@ -156,9 +156,3 @@ public class TutorialController : MonoBehaviour
         min = max;
     }
 }
-
-public enum Controls
-{
-    Simple,
-    Realistic
-}
