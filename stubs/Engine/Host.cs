@@ -122,8 +122,15 @@ namespace StandIn
 
         public static T Set<T>(T target, string field, object value)
         {
-            FieldInfo f = FieldOf(target.GetType(), field) ?? throw new MissingFieldException(target.GetType().Name, field);
-            f.SetValue(target, value);
+            FieldInfo f = FieldOf(target.GetType(), field);
+            if (f == null)
+            {
+                PropertyInfo p = target.GetType().GetProperty(field) ?? throw new MissingFieldException(target.GetType().Name, field);
+                p.SetValue(target, value);
+                return target;
+            }
+            bool convert = value is IConvertible && f.FieldType.IsPrimitive && value.GetType() != f.FieldType;
+            f.SetValue(target, convert ? Convert.ChangeType(value, f.FieldType) : value);
             return target;
         }
 

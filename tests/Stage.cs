@@ -1,0 +1,106 @@
+using System;
+using System.IO;
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The stand-in engine is one static world: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Composes objects as a scene file would and drives the frames, for every test.</summary>
+public abstract class Stage : IDisposable
+{
+    static readonly string[] soundNames =
+    {
+        "Basketball Scoop", "Break Stake", "Button Press", "CrushingRock", "Damage Metal", "Dig Dirt", "Drone_Explode",
+        "Drop Dirt", "Drop Rocks Ground", "Drop Rocks Truck", "GolfWin", "HoeRam", "Pause Slide", "Scoop Rocks", "Stick",
+        "Swing1", "Swing2", "Task Complete", "Task Fail", "TreeHit", "VehicleCrash", "WaterSpray", "WorkerHit",
+        "Bark1", "Bark2", "Bark3", "Basketball Score", "Basketball Score 01", "Basketball Score 02", "Boo1", "Boo2", "Boo3",
+        "FeedbackBad1", "FeedbackBad2", "FeedbackBad3", "FeedbackGood1", "FeedbackGood2", "FeedbackGood3",
+        "RoccerScore1", "RoccerScore2", "RoccerScore3",
+    };
+
+    protected Stage()
+    {
+        Host.Reset();
+        UnityEngine.Random.InitState(7);
+    }
+
+    public virtual void Dispose()
+    {
+        string path = Host.PersistentDataPath;
+        Host.Reset();
+        Directory.Delete(path, true);
+    }
+
+    /// <summary>A new object holding T, its fields set from name, value pairs.</summary>
+    protected static T New<T>(params object[] fields) where T : Component => Add<T>(new GameObject(typeof(T).Name), fields);
+
+    protected static T Add<T>(GameObject go, params object[] fields) where T : Component
+    {
+        T c = go.AddComponent<T>();
+        for (int i = 0; i < fields.Length; i += 2) Host.Set(c, (string)fields[i], fields[i + 1]);
+        return c;
+    }
+
+    protected static T Child<T>(Component parent, params object[] fields) where T : Component
+    {
+        T c = New<T>(fields);
+        c.transform.SetParent(parent.transform);
+        return c;
+    }
+
+    protected static T Compose<T>(Func<T> build)
+    {
+        T result = default;
+        Host.Compose(() => result = build());
+        return result;
+    }
+
+    protected static void Compose(Action build) => Host.Compose(build);
+
+    protected static void Run(float seconds) => Host.Run(seconds);
+
+    protected static void Step(int frames = 1)
+    {
+        for (int i = 0; i < frames; i++) Host.Step();
+    }
+
+    /// <summary>The persistent AudioManager with every sound the scripts play, each a 0.1 s clip.</summary>
+    protected static AudioManager Audio() => Compose(() => New<AudioManager>("sounds", soundNames
+        .Select(n => new Sound { name = n, clip = new AudioClip { name = n, length = 0.1f }, volume = 1, pitch = 1 }).ToArray()));
+
+    protected static int Plays(string sound) => AudioManager.instance.sounds.First(s => s.name == sound).source.plays;
+
+    protected static int Plays(params string[] sounds) => sounds.Sum(s => Plays(s));
+
+    /// <summary>What physics would send: a trigger message from another collider.</summary>
+    protected static void Enter(Component target, Collider other, string message = "OnTriggerEnter") => target.SendMessage(message, other);
+
+    protected static Collider Body(string tag, int layer = 0)
+    {
+        var go = new GameObject(tag, typeof(BoxCollider)) { tag = tag, layer = layer };
+        return go.GetComponent<Collider>();
+    }
+
+    protected static Text Label() => New<Text>();
+
+    protected static Image Picture() => New<Image>();
+
+    protected static T Tween<T>(float duration = 0.5f) where T : Tweener => New<T>("duration", duration);
+
+    /// <summary>A SceneChanger whose fade child covers the screen (alpha 1) and fades out forward.</summary>
+    protected static SceneChanger Changer(float duration = 0.5f)
+    {
+        var changer = New<SceneChanger>();
+        var fade = Child<TweenAlpha>(changer, "duration", duration, "from", 1f, "to", 0f);
+        fade.gameObject.AddComponent<CanvasGroup>();
+        return Host.Set(changer, "fade", fade);
+    }
+
+    protected static string ActiveScene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+
+    protected static Sprite Art(string name) => new Sprite { name = name };
+}
