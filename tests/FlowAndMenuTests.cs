@@ -260,4 +260,370 @@ public class FlowAndMenuTests : Stage
         Assert.Equal("Dirt1", ActiveScene);
         Assert.Equal(2, Plays("Button Press"));
     }
+
+    [Fact]
+    public void BonusLevelStaysLockedUntilEveryJobLevelWasPlayed()
+    {
+        Audio();
+        var data = StartData();
+        data.UpdateCurrentLevelData(Played("Dirt1", 3));
+        Compose(() => Changer());
+        var bonus = Compose(() => Add<BonusLevelUI>(new GameObject("bonus", typeof(Button), typeof(Image)), "levelIdentifier", "DirtBonus",
+            "jobLevels", new[] { "Dirt1", "Dirt2" }, "reputationPointsRequired", 5, "repNumber", Label(), "star", Picture(),
+            "lockImage", Picture(), "yesSceneIntro", "BonusYes", "noSceneIntro", "BonusNo"));
+        Host.AddScene("BonusNo", () => { });
+        Step();
+        Assert.True(data.GetLevel("DirtBonus").isLocked);
+        Assert.False(bonus.GetComponent<Button>().interactable);
+        Assert.True(bonus.lockImage.gameObject.activeSelf);
+        bonus.OnBonusLevelClick();
+        Run(0.6f);
+        Assert.Equal("BonusNo", ActiveScene);
+    }
+
+    static (CameraMovementController jobs, Transform[] spots, GameObject left, GameObject right) Jobs()
+    {
+        return Compose(() =>
+        {
+            var camera = Add<Camera>(new GameObject("Main Camera") { tag = "MainCamera" });
+            camera.gameObject.AddComponent<TweenPosition>().duration = 0.5f;
+            var spots = Enumerable.Range(0, 3).Select(i => new GameObject("job" + i).transform).ToArray();
+            for (int i = 0; i < 3; i++) spots[i].position = new Vector3(10 * i, 5, 0);
+            GameObject left = new GameObject("left"), right = new GameObject("right");
+            var jobs = New<CameraMovementController>("cameraPositions", spots, "leftButton", left, "rightButton", right,
+                "jobButtons", spots.Select(s => Add<TweenPosition>(new GameObject("buttons"), "to", Vector3.up, "duration", 0.5f)).ToArray());
+            return (jobs, spots, left, right);
+        });
+    }
+
+    static void Swipe(float fromX, float toX)
+    {
+        Input.SetTouches(new Touch { position = new Vector2(fromX, 500), phase = TouchPhase.Began });
+        Step();
+        Input.SetTouches(new Touch { position = new Vector2(toX, 510), phase = TouchPhase.Ended });
+        Step();
+        Input.SetTouches();
+    }
+
+    [Fact]
+    public void J7_JobBrowsing()
+    {
+        PlayerPrefs.SetInt("Job", 1);
+        var (jobs, spots, left, right) = Jobs();
+        Compose(() => New<SwipeDetector>());
+        Step();
+        Assert.Equal(spots[1].position, Camera.main.transform.position);
+        var buttons = (TweenPosition[])jobs.GetType().GetField("jobButtons", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(jobs);
+        Run(1f);
+        Assert.Equal(Vector3.up, buttons[1].transform.localPosition);
+        Assert.Equal(Vector3.zero, buttons[0].transform.localPosition);
+
+        Swipe(600, 300);
+        Run(0.6f);
+        Assert.Equal(spots[2].position, Camera.main.transform.position);
+        Assert.Equal(2, PlayerPrefs.GetInt("Job"));
+        Assert.False(right.activeSelf);
+        Assert.Equal(Vector3.up, buttons[2].transform.localPosition);
+        Assert.Equal(Vector3.zero, buttons[1].transform.localPosition);
+
+        jobs.GoLeft();
+        jobs.GoLeft();
+        Run(0.6f);
+        Assert.Equal(spots[0].position, Camera.main.transform.position);
+        Assert.False(left.activeSelf);
+        Assert.True(right.activeSelf);
+    }
+
+    [Fact]
+    public void CameraDoesNotMovePastEitherEnd()
+    {
+        var (jobs, spots, left, _) = Jobs();
+        Step();
+        jobs.GoLeft();
+        Run(0.6f);
+        Assert.Equal(0, PlayerPrefs.GetInt("Job"));
+        Assert.Equal(spots[0].position, Camera.main.transform.position);
+        Assert.False(left.activeSelf);
+        for (int i = 0; i < 4; i++) jobs.GoRight();
+        Run(0.6f);
+        Assert.Equal(2, PlayerPrefs.GetInt("Job"));
+        Assert.Equal(spots[2].position, Camera.main.transform.position);
+    }
+
+    [Fact]
+    public void SwipeTakesTheLargerAxisAndNeedsTheMinimumDistance()
+    {
+        var seen = new System.Collections.Generic.List<SwipeDirection>();
+        System.Action<SwipeData> record = d => seen.Add(d.Direction);
+        SwipeDetector.OnSwipe += record;
+        try
+        {
+            Compose(() => New<SwipeDetector>("minDistanceForSwipe", 50f));
+            Swipe(500, 530);
+            Swipe(500, 700);
+            Swipe(500, 300);
+            Input.SetTouches(new Touch { position = new Vector2(500, 500), phase = TouchPhase.Began });
+            Step();
+            Input.SetTouches(new Touch { position = new Vector2(520, 100), phase = TouchPhase.Ended });
+            Step();
+            Assert.Equal(new[] { SwipeDirection.Right, SwipeDirection.Left, SwipeDirection.Down }, seen);
+        }
+        finally { SwipeDetector.OnSwipe -= record; }
+    }
+
+    static TweenAlpha Fader()
+    {
+        var fader = Add<TweenAlpha>(new GameObject("fader", typeof(CanvasGroup)), "duration", 0.5f);
+        fader.GetComponent<CanvasGroup>().alpha = 0;
+        return fader;
+    }
+
+    [Fact]
+    public void J8_Intro()
+    {
+        Audio();
+        Host.AddScene("Dirt1", () => { });
+        var data = ScriptableObject.CreateInstance<IntroSceneStaticData>();
+        data.introString = "Hello.NEWLINEDig here.";
+        var intro = Compose(() =>
+        {
+            New<Calnoro.SkillArcade.SkillArcadeUIManager>();
+            Changer();
+            return New<IntroController>("animator", New<Animator>(), "introSceneStaticData", data, "introText", Label(),
+                "panel", Fader(), "bodyText", Fader(), "tapText", Fader(), "screenButton", New<Button>());
+        });
+        Step();
+        Assert.True(Calnoro.SkillArcade.SkillArcadeUIManager.instance.mainButtonHidden);
+        Assert.Equal(new[] { "Greet" }, intro.animator.triggers);
+        Assert.False(intro.screenButton.gameObject.activeSelf);
+        Run(0.7f);
+        Assert.Equal("Hello.\n\nDig here.", intro.introText.text);
+        Assert.Equal((1f, 0f), (intro.panel.GetComponent<CanvasGroup>().alpha, intro.tapText.GetComponent<CanvasGroup>().alpha));
+        Run(1.5f);
+        Assert.True(intro.screenButton.gameObject.activeSelf);
+        Run(0.5f);
+        Assert.Equal(1f, intro.tapText.GetComponent<CanvasGroup>().alpha);
+        intro.GoToScene("Dirt1");
+        Run(0.6f);
+        Assert.Equal("Dirt1", ActiveScene);
+    }
+
+    [Fact]
+    public void J9_CreditsAndLearnMore()
+    {
+        var credits = Compose(() =>
+        {
+            var panel = Add<TweenAlpha>(new GameObject("credits", typeof(CanvasGroup)), "duration", 0.5f);
+            var scroll = Add<AutoScroll>(new GameObject("scroll", typeof(RectTransform)), "scrollSpeed", 100f);
+            scroll.transform.SetParent(panel.transform);
+            return New<Credits>("creditPanel", panel);
+        });
+        Step();
+        Assert.False(credits.creditPanel.gameObject.activeSelf);
+        credits.TurnOnCredits();
+        Run(1f);
+        var scroller = credits.creditPanel.GetComponentInChildren<AutoScroll>().GetComponent<RectTransform>();
+        Assert.InRange(scroller.anchoredPosition.y, 99f, 101f);
+        credits.ShowCredits();
+        Assert.Equal(0f, scroller.anchoredPosition.y);
+        Run(0.5f);
+        Assert.Equal(1f, credits.creditPanel.GetComponent<CanvasGroup>().alpha);
+        credits.HideCredits();
+        Run(0.5f);
+        Assert.Equal(0f, credits.creditPanel.GetComponent<CanvasGroup>().alpha);
+        credits.TurnOffCredits();
+        Assert.False(credits.creditPanel.gameObject.activeSelf);
+
+        var learn = Compose(() => Add<LearnMoreController>(Add<TweenPosition>(new GameObject("learn"), "to", new Vector3(0, 200, 0), "duration", 0.5f).gameObject));
+        learn.ShowPanel();
+        Run(0.5f);
+        Assert.Equal(new Vector3(0, 200, 0), learn.transform.localPosition);
+        learn.HidePanel();
+        Run(0.5f);
+        Assert.Equal(Vector3.zero, learn.transform.localPosition);
+    }
+
+    [Fact]
+    public void J13_CameraViews()
+    {
+        var views = Compose(() =>
+        {
+            Add<Camera>(new GameObject("Main Camera") { tag = "MainCamera" });
+            return New<CameraControls>("sideView", new GameObject("side").transform, "topView", new GameObject("top").transform,
+                "cabView", new GameObject("cab").transform, "overTheShoulderView", new GameObject("shoulder").transform);
+        });
+        views.cabView.position = new Vector3(1, 2, 3);
+        Camera.main.transform.position = new Vector3(9, 9, 9);
+        Step();
+        Assert.Same(views.sideView, Camera.main.transform.parent);
+        Assert.Equal(60f, Camera.main.fieldOfView);
+        views.SetTopView();
+        Assert.Equal((views.topView, 65f), (Camera.main.transform.parent, Camera.main.fieldOfView));
+        views.SetCabView();
+        Assert.Equal((views.cabView, 75f), (Camera.main.transform.parent, Camera.main.fieldOfView));
+        Assert.Equal(views.cabView.position, Camera.main.transform.position);
+        views.SetOverTheShoulderView();
+        Assert.Equal((views.overTheShoulderView, 75f), (Camera.main.transform.parent, Camera.main.fieldOfView));
+    }
+
+    [Fact]
+    public void J34_Audio()
+    {
+        var audio = Compose(() => New<AudioManager>("sounds", new[]
+        {
+            new Sound { name = "Music", clip = new AudioClip(), volume = 0.5f, pitch = 1, loop = true, playOnAwake = true },
+            new Sound { name = "Boo1", clip = new AudioClip { length = 0.5f }, volume = 1, pitch = 1.2f },
+        }));
+        Assert.Equal(2, audio.GetComponents<AudioSource>().Length);
+        AudioSource music = audio.sounds[0].source, boo = audio.sounds[1].source;
+        Assert.True(music.isPlaying);
+        Assert.Equal((0.5f, true, 1.2f), (music.volume, music.loop, boo.pitch));
+        audio.Play("Boo1");
+        Step();
+        audio.Play("Boo1");
+        Assert.Equal(1, boo.plays);
+        Run(0.5f);
+        audio.PlayRandomAudio(new[] { "Boo1" });
+        Assert.Equal(2, boo.plays);
+        audio.Stop("Boo1");
+        Assert.False(boo.isPlaying);
+        audio.Play("Nope");
+        Assert.Equal("Sound: Nope not found!", Host.Errors.Single());
+    }
+
+    [Fact]
+    public void J35_Ads()
+    {
+        var text = Label();
+        Compose(() => New<ShowAdd>("timeDelay", 5f, "text", text));
+        Run(1.9f);
+        Assert.False(text.gameObject.activeSelf);
+        Run(0.5f);
+        Assert.True(text.gameObject.activeSelf);
+        Assert.Equal("Advertising will start in... 2 sec", text.text);
+        Run(2.7f);
+        Assert.Equal(1, AdmobAd.Instance().interstitialsShown);
+        Assert.False(text.gameObject.activeSelf);
+        Run(5f);
+        Assert.Equal(2, AdmobAd.Instance().interstitialsShown);
+
+        unityAds.showVideo();
+        Assert.Empty(Advertisement.shown);
+        var unityText = Label();
+        Compose(() =>
+        {
+            New<unityAds>("gameId", "1234");
+            New<ShowAddUnityAds>("timeDelay", 3f, "text", unityText);
+        });
+        Run(1.1f);
+        Assert.Equal(("1234", true), (Advertisement.gameId, Advertisement.testMode));
+        Assert.Equal("Advertising will start in... 1 sec", unityText.text);
+        Run(2.1f);
+        Assert.Equal(new[] { "video" }, Advertisement.shown);
+        unityAds.showRewardedVideo();
+        Assert.Equal(new[] { "video", "rewardedVideo" }, Advertisement.shown);
+    }
+
+    [Fact]
+    public void J36_CloneSettings()
+    {
+        Host.Identifier = "com.example.excavator";
+        var (admob, ads) = Compose(() =>
+        {
+            var agent = New<AdmobAdAgent>();
+            var unity = New<unityAds>();
+            New<AdsInit>();
+            return (agent, unity);
+        });
+        Assert.Equal("YOUR_ADMOB_INTERSTITIAL_ID", admob.interstitialAdUnitIdAndroid);
+        Assert.Equal("YOUR_UNITY_ADS_GAME_ID", ads.gameId);
+
+        var games = ScriptableObject.CreateInstance<CloneGames>();
+        games.gameItems.Add(new CloneGames.GameItem { PackageName = "com.example.excavator", AdmoID = "ca-app 123 / 456", UnityAdsID = " 78 9" });
+        games.GetAdsSettings(ref admob, ref ads);
+        Assert.Equal(("ca-app123/456", "789"), (admob.interstitialAdUnitIdAndroid, ads.gameId));
+
+        Sprite mine = Art("mine");
+        var bg = Compose(() => Add<BGVariats>(new GameObject("bg", typeof(Image)), "bGs", new System.Collections.Generic.List<BG>
+        {
+            new BG { PackageName = "com.other", sprite = Art("other") }, new BG { PackageName = "com.example.excavator", sprite = mine },
+        }));
+        Assert.Same(mine, bg.GetComponent<Image>().sprite);
+    }
+
+    [Fact]
+    public void AdsInitFailsWhenNoGameMatchesThePackage()
+    {
+        Host.Identifier = "com.unknown";
+        var admob = Compose(() =>
+        {
+            var agent = New<AdmobAdAgent>("interstitialAdUnitIdAndroid", "kept");
+            New<unityAds>();
+            New<AdsInit>();
+            return agent;
+        });
+        Assert.Equal("kept", admob.interstitialAdUnitIdAndroid);
+        Assert.Contains("Sequence contains no matching element", Host.Errors.Single());
+    }
+
+    [Fact]
+    public void J37_SmallUI()
+    {
+        var fps = Compose(() => Add<FPS>(new GameObject("fps", typeof(Text))));
+        Host.Run(5f, 0.02f);
+        Assert.InRange(int.Parse(fps.fpsText.text), 50, 51);
+        var path = Compose(() => Add<PersistentDataPath>(new GameObject("path", typeof(Text))));
+        Step();
+        Assert.Equal(Application.persistentDataPath, path.GetComponent<Text>().text);
+
+        Host.ScreenWidth = 2160;
+        var wide = Compose(() => New<AspectRatioFitterExtensions>()).GetComponent<AspectRatioFitter>();
+        Host.ScreenWidth = 1920;
+        var narrow = Compose(() => New<AspectRatioFitterExtensions>()).GetComponent<AspectRatioFitter>();
+        Assert.Equal((AspectRatioFitter.AspectMode.FitInParent, AspectRatioFitter.AspectMode.EnvelopeParent), (wide.aspectMode, narrow.aspectMode));
+
+        var group = Compose(() => Add<DisableWhileInvisible>(new GameObject("group", typeof(CanvasGroup)), "alphaCutoff", 0.5f)).GetComponent<CanvasGroup>();
+        group.alpha = 0.4f;
+        var target = New<RectTransform>();
+        target.anchoredPosition = new Vector2(100, 40);
+        var follow = Compose(() => Add<ScaledFollow>(new GameObject("follow", typeof(RectTransform)), "scaleAmount", 0.5f, "followTarget", target));
+        var bucket = new GameObject("bucket").transform;
+        bucket.position = new Vector3(1, 2, 3);
+        var shadow = Compose(() => New<AddDropShadow>("dropShadowTarget", bucket.gameObject));
+        Step(2);
+        Assert.False(group.interactable || group.blocksRaycasts);
+        Assert.Equal(new Vector2(50, 20), follow.GetComponent<RectTransform>().anchoredPosition);
+        Assert.Same(bucket, shadow.GetComponent<DynamicShadowProjector.DrawTargetObject>().target);
+        Assert.Equal(new Vector3(1, 12, 3), shadow.transform.position);
+
+        var invite = New<Button>();
+        Compose(() => New<GetSocialInvitesController>("inviteButton", invite.gameObject));
+        Step();
+        Assert.False(invite.gameObject.activeSelf);
+        GetSocialSdk.Core.GetSocial.IsInitialized = true;
+        Step();
+        Assert.True(invite.gameObject.activeSelf);
+        invite.onClick.Invoke();
+        Assert.Equal(new[] { "INVITE FRIENDS" }, GetSocialUi.shownTitles);
+
+        Audio();
+        var hud = new GameObject("hud");
+        var text = Label();
+        var complete = Compose(() => New<LevelCompleteAnimator>("turnOff", new[] { hud }, "background", Tween<TweenAlpha>(),
+            "text", Add<TweenAlpha>(text.gameObject, "duration", 0.5f), "left", Tween<TweenPosition>(), "right", Tween<TweenPosition>()));
+        complete.left.to = new Vector3(5, 0, 0);
+        complete.Complete();
+        Run(0.5f);
+        Assert.Equal("COMPLETE!", text.text);
+        Assert.False(hud.activeSelf);
+        Assert.Equal(new Vector3(5, 0, 0), complete.left.transform.localPosition);
+        Assert.Equal(1, Plays("Task Complete"));
+        var fail = Compose(() => New<LevelFailAnimator>("turnOff", new[] { new GameObject("hud2") }, "background", Tween<TweenAlpha>(),
+            "text", Fader(), "left", Tween<TweenPosition>(), "right", Tween<TweenPosition>()));
+        fail.Fail();
+        Run(0.5f);
+        Assert.Equal(1f, fail.text.GetComponent<CanvasGroup>().alpha);
+        Assert.False(fail.turnOff[0].activeSelf);
+        Assert.Equal(1, Plays("Task Fail"));
+    }
 }
