@@ -52,6 +52,17 @@ public abstract class Stage : IDisposable
         return c;
     }
 
+    /// <summary>Reads a field by name, private ones too, for what a test inspects.</summary>
+    protected static object Field(object target, string name)
+    {
+        for (System.Type t = target.GetType(); t != null; t = t.BaseType)
+        {
+            var f = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+            if (f != null) return f.GetValue(target);
+        }
+        throw new System.MissingFieldException(name);
+    }
+
     protected static T Compose<T>(Func<T> build)
     {
         T result = default;

@@ -45,7 +45,7 @@ public class BucketOnDrag : MonoBehaviour
         {
             TouchDown();
         }
-        else if (Input.GetMouseButton(0) || (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began && grab))
+        else if (Input.GetMouseButton(0) || (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Moved && grab))
         {
             TouchMoving();
         }
