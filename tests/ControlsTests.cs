@@ -272,10 +272,10 @@ public class ControlsTests : Stage
         Assert.True(bucket.canMove);
 
         var level1 = Host.Prefab("level1", typeof(BoxCollider));
-        var farm = Compose(() => New<SimpleVoxelFarm>("resolution", 0.2f, "level1Prefab", level1, "level2Prefab", Host.Prefab("level2"),
+        var farm = Compose(() => New<SimpleVoxelFarm>("resolution", 1f, "level1Prefab", level1, "level2Prefab", Host.Prefab("level2"),
             "currentBlockType", level1, "bucket", bucket, "dirtParticles", New<ParticleSystem>()));
         Step();
-        Assert.Equal(18, Object.FindObjectsOfType<Transform>().Count(t => t.name == "level1(Clone)"));
+        Assert.Equal(900, Object.FindObjectsOfType<Transform>().Count(t => t.name == "level1(Clone)"));
         bucket.transform.position = new Vector3(0, 5, 0);
         Step();
         farm.Drop();
