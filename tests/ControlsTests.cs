@@ -276,11 +276,11 @@ public class ControlsTests : Stage
             "currentBlockType", level1, "bucket", bucket, "dirtParticles", New<ParticleSystem>()));
         Step();
         Assert.Equal(900, Object.FindObjectsOfType<Transform>().Count(t => t.name == "level1(Clone)"));
-        bucket.transform.position = new Vector3(0, 5, 0);
+        bucket.transform.position = new Vector3(5, 2, 5);
         Step();
         farm.Drop();
         Run(1.1f);
-        Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name == "level1(Clone)" && t.position.y > -0.4f);
+        Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name == "level1(Clone)" && t.position == new Vector3(5, 0, 5));
 
         var test = Compose(() => Add<Test>(new GameObject("truck", typeof(BoxCollider)), "testObject", new GameObject("cube").transform));
         Step();
