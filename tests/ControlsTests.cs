@@ -98,24 +98,12 @@ public class ControlsTests : Stage
         Assert.Equal((0f, 1f), (tutorialRight.X, tutorialLeft.X));
     }
 
-    static AnimationValues Clip(string name, int layer, float start = 0.5f) =>
-        new AnimationValues { clipName = name, layer = layer, maxSpeed = 1, startTime = start };
-
-    static BoundsCollider Bounds() => New<BoundsCollider>();
-
-    static T Arm<T>(JoyStickController left, JoyStickController right, params object[] more) where T : ExcavatorAnimatorController => Compose(() =>
-        New<T>(new object[] { "leftJoyStickController", left, "rightJoyStickController", right,
-            "stickAndBucket", Clip("StickBucket", 0), "stick", Clip("Stick", 0), "bucket", Clip("Bucket", 1), "boom", Clip("Boom", 2),
-            "rotate", Clip("Rotate", 3), "fill", Clip("Fill", 4, 0), "left", Bounds(), "right", Bounds(), "back", Bounds() }.Concat(more).ToArray()));
-
     /// <summary>Runs at 20 frames a second, then one frame that shows the last pose.</summary>
     static void Drive(float seconds)
     {
         Host.Run(seconds, 0.05f);
         Host.Step(0);
     }
-
-    static float Time(Component arm, int layer) => arm.GetComponent<Animator>().GetCurrentAnimatorStateInfo(layer).normalizedTime;
 
     static void Block(BoundsCollider bounds) => bounds.currentHits.Add(Body("Rock"));
 
@@ -129,19 +117,19 @@ public class ControlsTests : Stage
         var animator = arm.GetComponent<Animator>();
         Step();
         Assert.Equal("ExcavatorController", animator.runtimeAnimatorController.name);
-        Assert.Equal(("StickBucket", 0.5f), (animator.GetCurrentAnimatorStateInfo(0).IsName("StickBucket") ? "StickBucket" : "", Time(arm, 0)));
+        Assert.Equal(("StickBucket", 0.5f), (animator.GetCurrentAnimatorStateInfo(0).IsName("StickBucket") ? "StickBucket" : "", Pose(arm, 0)));
         right.Y = 1;
         left.Y = -1;
         left.X = 1;
         Drive(0.25f);
-        Assert.Equal(0.75f, Time(arm, 2), 2);
-        Assert.Equal(0.25f, Time(arm, 0), 2);
-        Assert.Equal(0.25f, Time(arm, 3), 2);
+        Assert.Equal(0.75f, Pose(arm, 2), 2);
+        Assert.Equal(0.25f, Pose(arm, 0), 2);
+        Assert.Equal(0.25f, Pose(arm, 3), 2);
 
         arm.SetBucketFill(0.6f);
         arm.Shake();
         Step();
-        Assert.Equal(0.6f, Time(arm, 4));
+        Assert.Equal(0.6f, Pose(arm, 4));
         Assert.Equal(new[] { "Shake" }, animator.triggers);
         arm.PauseAnimator();
         Assert.False(animator.enabled);
@@ -153,7 +141,7 @@ public class ControlsTests : Stage
         Assert.Equal("ExcavatorAlternate", alternate.GetComponent<Animator>().runtimeAnimatorController.name);
         Assert.True(alternate.GetComponent<Animator>().GetCurrentAnimatorStateInfo(1).IsName("Bucket"));
         Drive(0.2f);
-        Assert.Equal(0.7f, Time(alternate, 1), 2);
+        Assert.Equal(0.7f, Pose(alternate, 1), 2);
     }
 
     [Fact]
@@ -165,25 +153,25 @@ public class ControlsTests : Stage
         Block(Guard(arm, "back"));
         right.Y = 1;
         Drive(0.2f);
-        Assert.Equal(0.5f, Time(arm, 2), 3);
+        Assert.Equal(0.5f, Pose(arm, 2), 3);
         right.Y = -1;
         Drive(0.2f);
-        Assert.Equal(0.3f, Time(arm, 2), 2);
+        Assert.Equal(0.3f, Pose(arm, 2), 2);
 
         Block(Guard(arm, "left"));
         left.X = -1;
         Drive(0.2f);
-        Assert.Equal(0.5f, Time(arm, 3), 3);
+        Assert.Equal(0.5f, Pose(arm, 3), 3);
         left.X = 1;
         Drive(0.2f);
-        Assert.Equal(0.3f, Time(arm, 3), 2);
+        Assert.Equal(0.3f, Pose(arm, 3), 2);
         Guard(arm, "left").currentHits.Clear();
         Block(Guard(arm, "right"));
         Drive(0.2f);
-        Assert.Equal(0.3f, Time(arm, 3), 2);
+        Assert.Equal(0.3f, Pose(arm, 3), 2);
         left.X = -1;
         Drive(0.2f);
-        Assert.Equal(0.5f, Time(arm, 3), 2);
+        Assert.Equal(0.5f, Pose(arm, 3), 2);
         Object.Destroy(Guard(arm, "right").currentHits[0].gameObject);
         Step();
         Assert.True(Guard(arm, "right").CanMove);
@@ -199,27 +187,27 @@ public class ControlsTests : Stage
         left.Y = -1;
         right.Y = 1;
         Drive(0.2f);
-        Assert.Equal(0.5f, Time(hoe, 0), 3);
-        Assert.Equal(0.5f, Time(hoe, 2), 3);
+        Assert.Equal(0.5f, Pose(hoe, 0), 3);
+        Assert.Equal(0.5f, Pose(hoe, 2), 3);
         left.Y = 1;
         Drive(0.2f);
-        Assert.Equal(0.7f, Time(hoe, 0), 2);
+        Assert.Equal(0.7f, Pose(hoe, 0), 2);
 
         var (altLeft, altRight) = (New<AlternateJoyStickController>(), New<AlternateJoyStickController>());
         var alternate = Compose(() => Add<AlternateExcavatorAnimatorController>(new GameObject("alt", typeof(Animator)),
             "leftJoyStickController", altLeft, "rightJoyStickController", altRight, "stick", Clip("Stick", 0), "bucket", Clip("Bucket", 1),
             "boom", Clip("Boom", 2), "rotate", Clip("Rotate", 3), "fill", Clip("Fill", 4), "left", Bounds(), "right", Bounds(), "back", Bounds()));
         Step();
-        Assert.Equal((0.4f, 0.5f), (Time(alternate, 1), Time(alternate, 3)));
+        Assert.Equal((0.4f, 0.5f), (Pose(alternate, 1), Pose(alternate, 3)));
         Block(Guard(alternate, "back"));
         altRight.X = 1;
         altLeft.X = 1;
         Drive(0.2f);
-        Assert.Equal(0.4f, Time(alternate, 1), 3);
-        Assert.Equal(0.3f, Time(alternate, 3), 2);
+        Assert.Equal(0.4f, Pose(alternate, 1), 3);
+        Assert.Equal(0.3f, Pose(alternate, 3), 2);
         alternate.SetBucketFill(0.5f);
         Step();
-        Assert.Equal(0.5f, Time(alternate, 4));
+        Assert.Equal(0.5f, Pose(alternate, 4));
     }
 
     [Fact]
@@ -232,9 +220,9 @@ public class ControlsTests : Stage
         keys.rightJoystickY = 0.1f;
         keys.leftJoystickX = 1f;
         Drive(0.1f);
-        Assert.Equal(0.6f, Time(keys, 0), 2);
-        Assert.Equal(0.5f, Time(keys, 2), 3);
-        Assert.Equal(0.4f, Time(keys, 3), 2);
+        Assert.Equal(0.6f, Pose(keys, 0), 2);
+        Assert.Equal(0.5f, Pose(keys, 2), 3);
+        Assert.Equal(0.4f, Pose(keys, 3), 2);
 
         var ik = Compose(() => New<IKAnimator>("speedX", 2f, "speedY", 1f, "handle", new GameObject("handle").transform));
         ik.leftJoystickY = 1;
@@ -251,19 +239,19 @@ public class ControlsTests : Stage
         Enter(bucket, dirt);
         Step(2);
         Assert.True(dirt == null);
-        Assert.Equal(1f / 3, Time(big, 4), 3);
+        Assert.Equal(1f / 3, Pose(big, 4), 3);
         big.PointerDown(7);
         Step(10);
         big.PointerUp(7);
-        Assert.Equal(0.59f, Time(big, 2), 3);
+        Assert.Equal(0.59f, Pose(big, 2), 3);
         Enter(bottom, Body("Rock"));
         big.rightJoystickY = 1;
         Step(5);
-        Assert.Equal(0.6f, Time(big, 2), 3);
+        Assert.Equal(0.6f, Pose(big, 2), 3);
         Enter(side, Body("Rock"));
         big.leftJoystickX = -1;
         Drive(0.2f);
-        Assert.Equal(0.7f, Time(big, 3), 2);
+        Assert.Equal(0.7f, Pose(big, 3), 2);
         bucket.currentFill = 3;
         var rock = Body("Rock");
         Enter(bucket, rock);

@@ -114,4 +114,31 @@ public abstract class Stage : IDisposable
     protected static string ActiveScene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
 
     protected static Sprite Art(string name) => new Sprite { name = name };
+    protected static AnimationValues Clip(string name, int layer, float start = 0.5f) =>
+        new AnimationValues { clipName = name, layer = layer, maxSpeed = 1, startTime = start };
+
+    protected static BoundsCollider Bounds() => New<BoundsCollider>();
+
+    protected static T Arm<T>(JoyStickController left, JoyStickController right, params object[] more) where T : ExcavatorAnimatorController => Compose(() =>
+        New<T>(new object[] { "leftJoyStickController", left, "rightJoyStickController", right,
+            "stickAndBucket", Clip("StickBucket", 0), "stick", Clip("Stick", 0), "bucket", Clip("Bucket", 1), "boom", Clip("Boom", 2),
+            "rotate", Clip("Rotate", 3), "fill", Clip("Fill", 4, 0), "left", Bounds(), "right", Bounds(), "back", Bounds() }.Concat(more).ToArray()));
+
+    protected static float Pose(Component arm, int layer) => arm.GetComponent<Animator>().GetCurrentAnimatorStateInfo(layer).normalizedTime;
+
+    /// <summary>A level's scoring: started DataController, ScoreManager with its Timer, the complete panel and a SceneChanger.</summary>
+    protected static ScoreManager Scoring(params object[] fields)
+    {
+        Audio();
+        Compose(() => New<DataController>());
+        Step();
+        var score = Compose(() =>
+        {
+            Changer();
+            New<LevelCompleteAnimator>("background", Tween<TweenAlpha>(), "text", Add<TweenAlpha>(Label().gameObject), "left", Tween<TweenPosition>(), "right", Tween<TweenPosition>());
+            return New<ScoreManager>(new object[] { "levelIdentifier", "Dirt1", "timer", New<Timer>() }.Concat(fields).ToArray());
+        });
+        Step();
+        return score;
+    }
 }
