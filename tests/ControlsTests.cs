@@ -324,14 +324,6 @@ public class ControlsTests : Stage
         Assert.Equal(("00:00", "95%"), (ui.timeText.text, ui.percentageText.text));
     }
 
-    static KendraButtonController Kendra(bool tutorial) => Compose(() =>
-    {
-        TweenScaleController Bubble() => Add<TweenScaleController>(Add<TweenScale>(new GameObject("bubble"), "duration", 0.5f).gameObject);
-        return New<KendraButtonController>("isTutorial", tutorial, "instructionTween", Tween<TweenPosition>(), "instructionText", Label(),
-            "exclamationTween", Tween<TweenPosition>(), "exclamationText", Label(), "questionIcon", Art("?"), "exclamationIcon", Art("!"),
-            "notificationIcon", Picture(), "instruction", "Dig the trench.NEWLINEMind the pipe.", "characterBubble", Bubble(), "notificationBubble", Bubble());
-    });
-
     [Fact]
     public void J31_Kendra()
     {

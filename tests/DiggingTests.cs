@@ -239,8 +239,7 @@ public class DiggingTests : Stage
         var timer = score.timer;
         var water = New<ParticleSystem>();
         var site = Dig(5, null, new object[] { "minZ", 1, "maxZ", 1, "maxY", 1, "totalCorrectDug", 2, "waterParticleSystem", water });
-        Compose(() => New<FailManager>("timer", timer));
-        New<LevelFailAnimator>("background", Tween<TweenAlpha>(), "text", Tween<TweenAlpha>(), "left", Tween<TweenPosition>(), "right", Tween<TweenPosition>());
+        Failing();
         Step();
         Voxel(site, 0, 3, 0).Dig();
         Voxel(site, 0, 2, 1).Dig();

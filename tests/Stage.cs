@@ -141,4 +141,18 @@ public abstract class Stage : IDisposable
         Step();
         return score;
     }
+    protected static KendraButtonController Kendra(bool tutorial) => Compose(() =>
+    {
+        TweenScaleController Bubble() => Add<TweenScaleController>(Add<TweenScale>(new GameObject("bubble"), "duration", 0.5f).gameObject);
+        return New<KendraButtonController>("isTutorial", tutorial, "instructionTween", Tween<TweenPosition>(), "instructionText", Label(),
+            "exclamationTween", Tween<TweenPosition>(), "exclamationText", Label(), "questionIcon", Art("?"), "exclamationIcon", Art("!"),
+            "notificationIcon", Picture(), "instruction", "Dig the trench.NEWLINEMind the pipe.", "characterBubble", Bubble(), "notificationBubble", Bubble());
+    });
+
+    /// <summary>The level's FailManager on the ScoreManager's timer, with the fail panel.</summary>
+    protected static FailManager Failing() => Compose(() =>
+    {
+        New<LevelFailAnimator>("background", Tween<TweenAlpha>(), "text", Tween<TweenAlpha>(), "left", Tween<TweenPosition>(), "right", Tween<TweenPosition>());
+        return New<FailManager>("timer", ScoreManager.instance.timer, "damageParticles", New<ParticleSystem>());
+    });
 }

@@ -10,8 +10,9 @@ public class TruckFailCollider : MonoBehaviour
         if (other.CompareTag("Player"))
         {
             CarsController carsController = FindObjectOfType<CarsController>();
-            // Freezes this animator and the excavator's before the fail actions, so the crash pose
-            // stays on screen.
+            carsController.StopAllCars();
+            // Freezes the cars, this animator and the excavator's before the fail actions, so the
+            // crash pose stays on screen.
             animator.enabled = false;
             ExcavatorAnimatorController.instance.PauseAnimator();
             AudioManager.instance.Play("VehicleCrash");
