@@ -38,12 +38,7 @@ public abstract class Stage : IDisposable
     /// <summary>A new object holding T, its fields set from name, value pairs.</summary>
     protected static T New<T>(params object[] fields) where T : Component => Add<T>(new GameObject(typeof(T).Name), fields);
 
-    protected static T Add<T>(GameObject go, params object[] fields) where T : Component
-    {
-        T c = go.AddComponent<T>();
-        for (int i = 0; i < fields.Length; i += 2) Host.Set(c, (string)fields[i], fields[i + 1]);
-        return c;
-    }
+    protected static T Add<T>(GameObject go, params object[] fields) where T : Component => Host.Add<T>(go, fields);
 
     protected static T Child<T>(Component parent, params object[] fields) where T : Component
     {

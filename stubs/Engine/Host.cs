@@ -134,6 +134,14 @@ namespace StandIn
             return target;
         }
 
+        /// <summary>Adds T to an object and sets its fields from name, value pairs.</summary>
+        public static T Add<T>(GameObject go, params object[] fields) where T : Component
+        {
+            T c = go.AddComponent<T>();
+            for (int i = 0; i < fields.Length; i += 2) Set(c, (string)fields[i], fields[i + 1]);
+            return c;
+        }
+
         internal static FieldInfo FieldOf(Type type, string field)
         {
             for (Type t = type; t != null; t = t.BaseType)
