@@ -130,6 +130,30 @@ public class DiggingTests : Stage
     }
 
     [Fact]
+    public void StartingPileIsLaidOutFromGrowingPools()
+    {
+        var site = Dig();
+        var original = Cube("original", "Pile");
+        original.AddComponent<OriginalPile>();
+        Compose(() =>
+        {
+            New<GenerateDirtPile>("start", new GameObject("pile start").transform, "xCount", 2, "yCount", 1, "zCount", 2);
+            New<OriginalPileObjectPool>("pooledObject", original, "pooledAmount", 1);
+        });
+        Step();
+        var piles = Object.FindObjectsOfType<Collider>().Where(c => c.name == "pile(Clone)").ToArray();
+        Assert.Equal(4, piles.Length);
+        Assert.Contains(piles, p => p.transform.position == new Vector3(Foot, 0, Foot));
+        Compose(() => New<GenerateDirtPile>("start", new GameObject("original start").transform, "xCount", 3, "yCount", 1, "zCount", 1, "isBackFillScene", true));
+        Step();
+        var originals = Object.FindObjectsOfType<OriginalPile>();
+        Assert.Equal(3, originals.Length);
+        site.grid.DestroyPile(originals[0].GetComponent<Collider>());
+        Assert.Equal(1, Field(site.grid, "originalPilesDestroyed"));
+        Assert.False(originals[0].gameObject.activeSelf);
+    }
+
+    [Fact]
     public void ScoopingStopsWhileTippedOrFull()
     {
         var site = Dig();

@@ -94,7 +94,11 @@ namespace StandIn
             loading = true;
             try { build(); }
             finally { loading = outer; }
-            if (outer) return;
+            if (!outer) WakeSleeping();
+        }
+
+        static void WakeSleeping()
+        {
             var woken = sleeping.ToList();
             sleeping.Clear();
             foreach (MonoBehaviour mb in woken)
@@ -398,15 +402,7 @@ namespace StandIn
             }
             finally { loading = outer; }
             copy.name = source.name + "(Clone)";
-            if (!outer)
-            {
-                var woken = sleeping.ToList();
-                sleeping.Clear();
-                foreach (MonoBehaviour mb in woken)
-                {
-                    if (mb && mb.gameObject.activeInHierarchy) Wake(mb);
-                }
-            }
+            if (!outer) WakeSleeping();
             return copy;
         }
 
