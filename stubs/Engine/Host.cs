@@ -382,8 +382,6 @@ namespace StandIn
 
         internal static void Invoke(MonoBehaviour owner, string method, float delay) => invokes.Add((owner, method, Time.time + delay, frame));
 
-        internal static void CancelInvokes(MonoBehaviour owner) => invokes.RemoveAll(i => i.owner == (object)owner);
-
         // ---- Instantiate ----
 
         internal static GameObject Clone(GameObject source)

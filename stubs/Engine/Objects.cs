@@ -43,18 +43,18 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.persistent = true;
         }
 
-        public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
+        public static T Instantiate<T>(T original) where T : Object => Copy(original);
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            T copy = Instantiate(original, null);
+            T copy = Copy(original);
             GameObject go = copy as GameObject ?? (copy as Component)?.gameObject;
             go.transform.position = position;
             go.transform.rotation = rotation;
             return copy;
         }
 
-        static T Instantiate<T>(T original, Transform parent) where T : Object
+        static T Copy<T>(T original) where T : Object
         {
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
             GameObject copy = Host.Clone(source);
@@ -77,7 +77,6 @@ namespace UnityEngine
         public Transform transform { get; internal set; }
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public GameObject gameObject => this;
 
         public GameObject() : this("New Game Object") { }
 
@@ -212,8 +211,6 @@ namespace UnityEngine
                 if (this is MonoBehaviour mb) Host.EnabledChanged(mb);
             }
         }
-
-        public bool isActiveAndEnabled => isEnabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -234,10 +231,6 @@ namespace UnityEngine
         public void StopAllCoroutines() => Host.StopCoroutines(this, null);
 
         public void Invoke(string methodName, float time) => Host.Invoke(this, methodName, time);
-
-        public void CancelInvoke() => Host.CancelInvokes(this);
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -261,7 +254,7 @@ namespace UnityEngine
         }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
@@ -324,11 +317,7 @@ namespace UnityEngine
 
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
-
         public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 
@@ -338,8 +327,6 @@ namespace UnityEngine
             Vector3 s = lossyScale;
             return new Vector3(local.x / s.x, local.y / s.y, local.z / s.z);
         }
-
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
     }
 
     public class RectTransform : Transform

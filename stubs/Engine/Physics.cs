@@ -56,7 +56,6 @@ namespace UnityEngine
 
         public GameObject gameObject { get; }
         public Transform transform => gameObject.transform;
-        public Collider collider => gameObject.GetComponent<Collider>();
     }
 
     public static class Physics

@@ -34,7 +34,6 @@ namespace UnityEngine
     {
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
-        public int fingerId { get; set; }
     }
 
     /// <summary>Input state that the host sets between frames; "down" and "up" last one frame.</summary>
@@ -110,7 +109,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => values[key] = value;
         public static bool HasKey(string key) => values.ContainsKey(key);
         public static void DeleteAll() => values.Clear();
-        public static void Save() { }
     }
 
     public static class Debug
@@ -120,8 +118,6 @@ namespace UnityEngine
             Host.Logs.Add(message?.ToString());
             Console.WriteLine(message);
         }
-
-        public static void LogWarning(object message) => Log(message);
 
         public static void LogError(object message)
         {
