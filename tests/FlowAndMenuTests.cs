@@ -170,7 +170,7 @@ public class FlowAndMenuTests : Stage
         Run(0.5f);
         Assert.Equal(Vector3.zero, panel.transform.localPosition);
 
-        var icon = (Image)typeof(MainMenuController).GetField("audioIcon", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(menu);
+        var icon = (Image)Field(menu, "audioIcon");
         Assert.Same(on, icon.sprite);
         menu.PauseMusic();
         Assert.Equal(1, PlayerPrefs.GetInt("Muted"));
@@ -313,7 +313,7 @@ public class FlowAndMenuTests : Stage
         Compose(() => New<SwipeDetector>());
         Step();
         Assert.Equal(spots[1].position, Camera.main.transform.position);
-        var buttons = (TweenPosition[])jobs.GetType().GetField("jobButtons", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(jobs);
+        var buttons = (TweenPosition[])Field(jobs, "jobButtons");
         Run(1f);
         Assert.Equal(Vector3.up, buttons[1].transform.localPosition);
         Assert.Equal(Vector3.zero, buttons[0].transform.localPosition);

@@ -48,15 +48,7 @@ public abstract class Stage : IDisposable
     }
 
     /// <summary>Reads a field by name, private ones too, for what a test inspects.</summary>
-    protected static object Field(object target, string name)
-    {
-        for (System.Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-            if (f != null) return f.GetValue(target);
-        }
-        throw new System.MissingFieldException(name);
-    }
+    protected static object Field(object target, string name) => Host.Get(target, name);
 
     protected static T Compose<T>(Func<T> build)
     {

@@ -138,6 +138,10 @@ namespace StandIn
             return target;
         }
 
+        /// <summary>Reads a field by name, private ones too: what the host inspects.</summary>
+        public static object Get(object target, string field) =>
+            (FieldOf(target.GetType(), field) ?? throw new MissingFieldException(target.GetType().Name, field)).GetValue(target);
+
         /// <summary>Adds T to an object and sets its fields from name, value pairs.</summary>
         public static T Add<T>(GameObject go, params object[] fields) where T : Component
         {
