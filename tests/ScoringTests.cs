@@ -297,8 +297,10 @@ public class ScoringTests : Stage
         Assert.Equal(new[] { "video" }, Advertisement.shown);
         Assert.Equal((0f, false, 1), (UnityEngine.Time.timeScale, timer.stopWatch.IsRunning, Plays("Pause Slide")));
         Run(1f);
+        Assert.Equal(Vector3.up, pause.transform.localPosition);
         pause.Continue();
-        Assert.Equal((1f, true), (UnityEngine.Time.timeScale, timer.stopWatch.IsRunning));
+        Run(1f);
+        Assert.Equal((1f, true, Vector3.zero), (UnityEngine.Time.timeScale, timer.stopWatch.IsRunning, pause.transform.localPosition));
         pause.PauseMusic();
         Assert.Equal((1, 0f), (PlayerPrefs.GetInt("Muted"), AudioListener.volume));
         Assert.Same(off, ((Image)Field(pause, "audioIcon")).sprite);

@@ -1,6 +1,7 @@
 // Plain stand-in for the UI tween components: forward goes from the start value to the end
-// value over duration in scaled time, reverse goes back. Position and scale are local; alpha
-// goes to the object's CanvasGroup, else to its Graphic's colour.
+// value over duration in unscaled time, so panels move while the game is paused; reverse goes
+// back. Position and scale are local; alpha goes to the object's CanvasGroup, else to its
+// Graphic's colour.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -25,7 +26,7 @@ public abstract class Tweener : MonoBehaviour
     void Update()
     {
         if (factor == target) return;
-        float step = duration > 0 ? Time.deltaTime / duration : 1;
+        float step = duration > 0 ? Time.unscaledDeltaTime / duration : 1;
         factor = target > factor ? Mathf.Min(target, factor + step) : Mathf.Max(target, factor - step);
         Apply(factor);
     }
