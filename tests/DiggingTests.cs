@@ -295,23 +295,26 @@ public class DiggingTests : Stage
         truck.CheckNumberOfCubesInTruck(ref piles);
         Assert.Equal((2, 1, 3), (dirt.dirtCubesInDirtTruck, dirt.dirtCubesInRockTruck, dirt.DirtCubesMovedFromOriginalLocation));
         Assert.True(dirt.GetComponent<Task>().IsComplete);
+        piles[2] = new Vector3(4, 2, 0);
+        truck.CheckNumberOfCubesInTruck(ref piles);
 
         var rock = Compose(() => Add<RockController>(new GameObject("rock", typeof(BoxCollider), typeof(Rigidbody))));
         rock.GetComponent<Rigidbody>().velocity = Vector3.one;
-        var ground = new GameObject("ground") { tag = "DirtColliderPhysics" };
-        rock.SendMessage("OnCollisionEnter", new Collision(ground));
+        rock.SendMessage("OnCollisionEnter", new Collision(new GameObject("CheckDropPositionCollider") { tag = "DirtColliderPhysics" }));
         Step();
         Assert.False(rock.GetComponent<Rigidbody>().isKinematic);
         rock.GetComponent<Rigidbody>().velocity = Vector3.zero;
         Step();
         Assert.True(rock.GetComponent<Rigidbody>().isKinematic && rock.GetComponent<BoxCollider>().isTrigger && !rock.GetComponent<Rigidbody>().useGravity);
-        rock.SendMessage("OnCollisionEnter", new Collision(new GameObject("CheckDropPositionCollider") { tag = "DirtColliderPhysics" }));
-        Assert.Equal(1, rocks.RocksMovedFromOriginalLocation);
+        Assert.Equal(0, rocks.RocksMovedFromOriginalLocation);
+        Enter(rock, Body("RockTruck"));
         Assert.Equal(0, Plays("Task Complete"));
         Enter(rock, Body("RockTruck"));
-        Assert.Equal((2, 1), (rocks.RocksMovedFromOriginalLocation, rocks.rocksInRockTruck));
-        Assert.Equal(1, Plays("Task Complete"));
-        Assert.False(score.CorrectStar);
+        Assert.Equal((2, 2, 1), (rocks.RocksMovedFromOriginalLocation, rocks.rocksInRockTruck, Plays("Task Complete")));
+        Assert.True(score.CorrectStar);
+        Assert.Equal(3, DataController.instance.GetStarsForALevel("Dirt1"));
+        rock.SendMessage("OnCollisionEnter", new Collision(new GameObject("ground") { tag = "DirtColliderPhysics" }));
+        Assert.Equal(3, rocks.RocksMovedFromOriginalLocation);
     }
 
     [Fact]

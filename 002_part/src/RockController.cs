@@ -46,16 +46,16 @@ public class RockController : MonoBehaviour {
         if (other.gameObject.tag == "RockTruck")
         {
             AudioManager.instance.Play("Drop Rocks Truck");
-            RockStatusChecker.instance.RocksMovedFromOriginalLocation++;
             RockStatusChecker.instance.rocksInRockTruck++;
+            RockStatusChecker.instance.RocksMovedFromOriginalLocation++;
 
         }
 
         else if (other.gameObject.tag == "DirtTruck")
         {
             AudioManager.instance.Play("Drop Rocks Truck");
-            RockStatusChecker.instance.RocksMovedFromOriginalLocation++;
             RockStatusChecker.instance.rocksInDirtTruck++;
+            RockStatusChecker.instance.RocksMovedFromOriginalLocation++;
 
         }
     }
