@@ -202,16 +202,14 @@ public class DiggingTests : Stage
         void DropOn(DirtVoxel target) =>
             site.grid.StartCoroutine(site.grid.RegenerateBox(new DropEventArgs { Hit = new RaycastHit { collider = target.GetComponent<Collider>() } }));
         DropOn(Voxel(site, 2, 0, 1));
-        Assert.True(Voxel(site, 2, 2, 0).isDug);
-        DropOn(Voxel(site, 2, 0, 1));
         Assert.False(Voxel(site, 2, 2, 0).isDug);
         Assert.True(Voxel(site, 0, 2, 0).isDug && Voxel(site, 2, 1, 0).isDug);
-        DropOn(Voxel(site, 2, 0, 1));
         DropOn(Voxel(site, 2, 0, 1));
         Assert.True(Voxel(site, 2, 1, 0).isDug);
         Assert.False(Voxel(site, 0, 2, 0).isDug);
         DropOn(Voxel(site, 2, 0, 1));
         Assert.False(Voxel(site, 2, 1, 0).isDug);
+        DropOn(Voxel(site, 2, 0, 1));
     }
 
     /// <summary>Scores a drop on the ground at hit after the given piles, as the level flag decides; null when nothing scored.</summary>

@@ -217,12 +217,12 @@ public class GenerateDirtGrid : MonoBehaviour
     #region Calculating
 
     /// <summary>
-    /// Fills one dug voxel on the lowest row that still has one. When that row has none, this call
-    /// only moves up a row and fills nothing, so that drop is lost.
+    /// Fills the nearest dug voxel on the lowest row that still has one, moving up past rows with
+    /// none; only when no dug row is left is nothing filled.
     /// </summary>
     private void BackFillDiggableArea(DirtVoxel dirtVox)
     {
-        if (lowestLayer >= 0)
+        while (lowestLayer >= 0)
         {
             List<DirtVoxel> dugCubesOnThisY = GetDugCubesOnParticularY(lowestLayer);
             if (dugCubesOnThisY.Count == 0)
@@ -232,6 +232,7 @@ public class GenerateDirtGrid : MonoBehaviour
             else
             {
                 FillEmptyCubes(dirtVox, ref dugCubesOnThisY);
+                return;
             }
         }
     }
