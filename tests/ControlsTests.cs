@@ -269,6 +269,13 @@ public class ControlsTests : Stage
         farm.Drop();
         Run(1.1f);
         Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name == "level1(Clone)" && t.position == new Vector3(5, 0, 5));
+        int blocks = Object.FindObjectsOfType<Transform>().Length;
+        bucket.transform.position = new Vector3(500, 2, 500);
+        Step();
+        farm.Drop();
+        Run(1.1f);
+        Assert.Equal(blocks, Object.FindObjectsOfType<Transform>().Length);
+        Assert.Empty(Host.Errors);
 
         var test = Compose(() => Add<Test>(new GameObject("truck", typeof(BoxCollider)), "testObject", new GameObject("cube").transform));
         Step();

@@ -102,7 +102,7 @@ public class SimpleVoxelFarm : MonoBehaviour
         yield return new WaitForSeconds(dirtParticles.main.duration);
 
         // isDrop is set true in Start, and blocks spawn only while it stays true.
-        if (!bucket.hit.Equals(null) && isDrop)
+        if (bucket.hit.collider != null && isDrop)
         {
             float x = bucket.hit.transform.position.x;
             float y = bucket.hit.transform.position.y;
