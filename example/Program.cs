@@ -48,7 +48,7 @@ Host.AddScene("Boot", () =>
 {
     Host.Add<DelayLoadScene>(Go("Boot"), "Delay", 1f);
     Host.Add<DataController>(Go("DataController"));
-    Host.Add<AudioManager>(Go("AudioManager"), "sounds", new[] { "Button Press", "Stick", "Dig Dirt", "Drop Dirt", "Damage Metal", "Task Complete", "Bark1" }
+    Host.Add<AudioManager>(new GameObject("AudioManager", typeof(DontDestroy)), "sounds", new[] { "Button Press", "Stick", "Dig Dirt", "Drop Dirt", "Damage Metal", "Task Complete", "Bark1" }
         .Select(n => new Sound { name = n, clip = new AudioClip { name = n }, volume = 1, pitch = 1 }).ToArray());
 });
 Host.AddScene("MainMenu", () =>
