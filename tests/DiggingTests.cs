@@ -209,7 +209,9 @@ public class DiggingTests : Stage
         Assert.False(Voxel(site, 0, 2, 0).isDug);
         DropOn(Voxel(site, 2, 0, 1));
         Assert.False(Voxel(site, 2, 1, 0).isDug);
+        int errors = Host.Errors.Count;
         DropOn(Voxel(site, 2, 0, 1));
+        Assert.Equal(errors, Host.Errors.Count);
     }
 
     /// <summary>Scores a drop on the ground at hit after the given piles, as the level flag decides; null when nothing scored.</summary>
