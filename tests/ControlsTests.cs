@@ -310,6 +310,14 @@ public class ControlsTests : Stage
         Input.SetTouches(new Touch { position = new Vector2(200, 540), phase = TouchPhase.Moved });
         Step();
         Assert.Equal(x, drag.transform.position.x);
+
+        Input.SetTouches();
+        Input.mousePosition = new Vector3(1500, 540);
+        Input.SetMouseButton(0, true);
+        Step();
+        Input.mousePosition = new Vector3(960, 540);
+        Step();
+        Assert.Equal(0f, drag.transform.position.x, 3);
     }
 
     [Fact]

@@ -189,7 +189,7 @@ public class DiggingTests : Stage
         for (int i = 0; i < 9; i++) site.grid.StartCoroutine(site.grid.RegenerateBox(new DropEventArgs { Hit = new RaycastHit { collider = pile, point = origin } }));
         var offsets = site.grid.pileList.Skip(1).Select(p => p - origin).ToList();
         Assert.Equal(new[] { new Vector3(Foot, 0, 0), new Vector3(-Foot, 0, 0), new Vector3(0, 0, Foot), new Vector3(0, 0, -Foot),
-            new Vector3(Foot, 0, Foot), new Vector3(Foot, 0, -Foot), new Vector3(-Foot, 0, Foot), new Vector3(-Foot, 0, -Foot), new Vector3(0, Foot / 2, 0) },
+            new Vector3(Foot, 0, Foot), new Vector3(Foot, 0, -Foot), new Vector3(-Foot, 0, Foot), new Vector3(-Foot, 0, -Foot), new Vector3(0, Foot, 0) },
             offsets.ToArray(), new VectorNear());
     }
 
@@ -313,7 +313,7 @@ public class DiggingTests : Stage
         Assert.Equal((2, 2, 1), (rocks.RocksMovedFromOriginalLocation, rocks.rocksInRockTruck, Plays("Task Complete")));
         Assert.True(score.CorrectStar);
         Assert.Equal(3, DataController.instance.GetStarsForALevel("Dirt1"));
-        rock.SendMessage("OnCollisionEnter", new Collision(new GameObject("ground") { tag = "DirtColliderPhysics" }));
+        for (int i = 0; i < 2; i++) rock.SendMessage("OnCollisionEnter", new Collision(new GameObject("ground") { tag = "DirtColliderPhysics" }));
         Assert.Equal(3, rocks.RocksMovedFromOriginalLocation);
     }
 

@@ -147,6 +147,12 @@ public class FlowAndMenuTests : Stage
         data.HandleLogoutEvent();
         Assert.Equal(0, data.GetAllStars());
         Assert.True(File.Exists(Path.Combine(dir, "data.json")));
+
+        File.Delete(Path.Combine(dir, "data.json"));
+        WebComms.SignIn("p2");
+        data.HandleLoginEvent();
+        Assert.True(File.Exists(Path.Combine(dir, "p2data.json")));
+        Assert.False(data.GetLevel("Dirt1").isLocked);
     }
 
     [Fact]
@@ -522,6 +528,10 @@ public class FlowAndMenuTests : Stage
         Assert.Equal(new[] { "video" }, Advertisement.shown);
         unityAds.showRewardedVideo();
         Assert.Equal(new[] { "video", "rewardedVideo" }, Advertisement.shown);
+        Host.DebugBuild = false;
+        Compose(() => New<unityAds>("gameId", "5678"));
+        Step();
+        Assert.Equal(("5678", false), (Advertisement.gameId, Advertisement.testMode));
     }
 
     [Fact]

@@ -10,8 +10,8 @@ public class unityAds : MonoBehaviour
         DontDestroyOnLoad(gameObject);
         if (Advertisement.isSupported)
         {
-            // The second argument turns on test mode.
-            Advertisement.Initialize(gameId, true);
+            // Test mode only in development builds.
+            Advertisement.Initialize(gameId, Debug.isDebugBuild);
         }
     }
 

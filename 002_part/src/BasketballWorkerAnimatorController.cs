@@ -11,10 +11,10 @@ public class BasketballWorkerAnimatorController : MonoBehaviour
         swishChecker = FindObjectOfType<SwishChecker>();
     }
 
-    void Start()
+    void OnEnable()
     {
-        // Subscribes after Awake has found the SwishChecker; OnDisable unsubscribes so a disabled
-        // worker stops clapping.
+        // Subscribes after Awake has found the SwishChecker, again on each enable; OnDisable
+        // unsubscribes so a disabled worker stops clapping.
         swishChecker.Swish += PlayClapAnimation;
     }
 

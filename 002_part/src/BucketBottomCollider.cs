@@ -13,9 +13,8 @@ public class BucketBottomCollider : MonoBehaviour
 		get {
 			for (int i = 0; i < currHits.Count; i++) {
 				if (currHits[i] == null) {
-					// RemoveAt without stepping the index back skips the next entry, so two
-					// adjacent nulls need two reads to clear.
-					currHits.RemoveAt (i);
+					// Steps the index back so the next entry is read too.
+					currHits.RemoveAt (i--);
 				}
 			}
 

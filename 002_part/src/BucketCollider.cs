@@ -43,7 +43,7 @@ public class BucketCollider : MonoBehaviour
             {
                 if (currHits[i] == null)
                 {
-                    currHits.RemoveAt(i);
+                    currHits.RemoveAt(i--);
                 }
             }
 

@@ -40,7 +40,7 @@ public class BucketOnDrag : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Touch-down uses Input.touches[0], so a mouse-only click with no touches throws.
+        // The first touch drags, or the mouse when no finger is down.
         if (Input.GetMouseButtonDown(0) || (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began))
         {
             TouchDown();
@@ -57,7 +57,7 @@ public class BucketOnDrag : MonoBehaviour
 
     public void TouchDown()
     {
-        Ray mouseRay = GenerateMouseRay(Input.touches[0].position);
+        Ray mouseRay = GenerateMouseRay(Input.touchCount > 0 ? (Vector3)Input.touches[0].position : Input.mousePosition);
 
         RaycastHit hit;
 
@@ -73,7 +73,7 @@ public class BucketOnDrag : MonoBehaviour
             // The plane faces opposite the bucket's forward and passes through the grabbed point.
             objPlane = new Plane(bucket.transform.forward * -1, grab.transform.position);
 
-            Ray mousepos = Camera.main.ScreenPointToRay(Input.touches[0].position);
+            Ray mousepos = Camera.main.ScreenPointToRay(Input.touchCount > 0 ? (Vector3)Input.touches[0].position : Input.mousePosition);
 
             float rayd;
             objPlane.Raycast(mousepos, out rayd);
@@ -86,7 +86,7 @@ public class BucketOnDrag : MonoBehaviour
     {
         if (grab == null) { return; }
 
-        Ray mousepos = Camera.main.ScreenPointToRay(Input.touches[0].position);
+        Ray mousepos = Camera.main.ScreenPointToRay(Input.touchCount > 0 ? (Vector3)Input.touches[0].position : Input.mousePosition);
         float rayd;
         if (objPlane.Raycast(mousepos, out rayd))
         {
@@ -99,7 +99,7 @@ public class BucketOnDrag : MonoBehaviour
 
     public float GetFingerDistance()
     {
-        Ray mousepos = Camera.main.ScreenPointToRay(Input.touches[0].position);
+        Ray mousepos = Camera.main.ScreenPointToRay(Input.touchCount > 0 ? (Vector3)Input.touches[0].position : Input.mousePosition);
         float rayd;
         if (objPlane.Raycast(mousepos, out rayd))
         {

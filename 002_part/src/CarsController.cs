@@ -22,6 +22,7 @@ public class CarsController : MonoBehaviour
 
     internal void StopAllCars()
     {
+        CancelInvoke("SendCar");
         foreach(Car car in cars)
         {
             car.PauseAnimator();

@@ -180,7 +180,7 @@ public class DataController : MonoBehaviour
         UpdateCurrentLevelData(t2);
 
         SaveGameData();
-        LoadGameData(gameDataFileName);
+        LoadGameData(WebComms.LoggedIn() ? CurrentSkiller.GetSkid() + gameDataFileName : gameDataFileName);
     }
 
     /// <summary>

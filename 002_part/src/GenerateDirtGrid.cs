@@ -71,7 +71,8 @@ public class GenerateDirtGrid : MonoBehaviour
     #region drop actions
     /// <summary>
     /// Each drop starts its own coroutine, so several drops close together can each reach the
-    /// scoring checks; scoreCalculated keeps the one-shot levels to a single score.
+    /// scoring checks; scoreCalculated, set before the wait, keeps the one-shot levels to a single
+    /// score.
     /// </summary>
     private void OnDrop(object sender, DropEventArgs e)
     {        
@@ -109,9 +110,9 @@ public class GenerateDirtGrid : MonoBehaviour
             {
                 if (ScoreManager.instance != null)
                 {
+                    scoreCalculated = true;
                     yield return new WaitForSeconds(1f);
                     CheckMoveDirtCorrectness();
-                    scoreCalculated = true;
                 }
             }          
         }
@@ -134,9 +135,9 @@ public class GenerateDirtGrid : MonoBehaviour
             {
                 if (ScoreManager.instance != null)
                 {
+                    scoreCalculated = true;
                     yield return new WaitForSeconds(1f);
                     CheckDirtDigTrenchCorrectness();
-                    scoreCalculated = true;
                 }
             }            
         }
@@ -150,9 +151,9 @@ public class GenerateDirtGrid : MonoBehaviour
                 {
                     if (ScoreManager.instance != null)
                     {
+                        scoreCalculated = true;
                         yield return new WaitForSeconds(2f);
                         CheckWaterTrenchCorrectness();
-                        scoreCalculated = true;
                     }
                 }
             }          
@@ -166,9 +167,9 @@ public class GenerateDirtGrid : MonoBehaviour
             {
                 if (ScoreManager.instance != null)
                 {
+                    scoreCalculated = true;
                     yield return new WaitForSeconds(1f);
                     CheckBackFillCorrectness();
-                    scoreCalculated = true;
                 }
             }
         }
@@ -178,9 +179,9 @@ public class GenerateDirtGrid : MonoBehaviour
             {
                 if (ScoreManager.instance != null)
                 {
+                    scoreCalculated = true;
                     yield return new WaitForSeconds(1f);
                     CheckCorrectness();
-                    scoreCalculated = true;
                 }
             }
         }
@@ -339,8 +340,8 @@ public class GenerateDirtGrid : MonoBehaviour
             MakeNewNeighbourAtGivenPosition(botLeftPosition);
             return;
         }
-        // Half a foot up, the same lift used for new piles, so the cubes form layers.
-        MakeNewNeighbourAtGivenPosition(currentHitCubeTransform.position + new Vector3(0f, 0.1524f, 0f));
+        // One foot up, on top of the hit cube, so the cubes form layers.
+        MakeNewNeighbourAtGivenPosition(currentHitCubeTransform.position + new Vector3(0f, oneFeetInMeters, 0f));
     }
 
     private void MakeNewNeighbourAtGivenPosition(Vector3 position)

@@ -33,8 +33,7 @@ public class HoeRamAnimatorController : MonoBehaviour
 
     private void Update()
     {
-        // The O key works the ram too, but Update runs the button check after it on the same frame
-        // and sets the state from the buttons alone.
+        // The O key works the ram too, held like the on-screen buttons.
         if (Input.GetKeyDown(KeyCode.O))
         {
             SwitchOnHoeRam(true);
@@ -43,9 +42,9 @@ public class HoeRamAnimatorController : MonoBehaviour
         {
             SwitchOnHoeRam(false);
         }
-        // The ram runs while either on-screen button is held and stops as soon as both are
-        // released.
-        if (leftButton.buttonPressed || rightButton.buttonPressed)
+        // The ram runs while either on-screen button or the O key is held and stops as soon as
+        // all are released.
+        if (leftButton.buttonPressed || rightButton.buttonPressed || Input.GetKey(KeyCode.O))
         {
             if (!IsOn)
             {

@@ -29,8 +29,9 @@ public class HoeRamBreakController : MonoBehaviour
 
     private void OnTriggerStay(Collider other)
     {
-        // isCountdownRunning stops a second countdown from starting on every stay callback.
-        if (!isCountdownRunning)
+        // isCountdownRunning stops a second countdown from starting on every stay callback, and a
+        // finished countdown starts none while the rock breaks.
+        if (!isCountdownRunning && normalizedTime <= 1)
         {
             if (other.CompareTag("Bit"))
             {

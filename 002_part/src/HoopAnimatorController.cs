@@ -12,9 +12,9 @@ public class HoopAnimatorController : MonoBehaviour
         swishChecker = FindObjectOfType<SwishChecker>();
     }
 
-    private void Start()
+    private void OnEnable()
     {
-        // The subscription is made in Start, after Awake has found the SwishChecker.
+        // The subscription is made on each enable, after Awake has found the SwishChecker.
         swishChecker.Swish += PlayHoopAnimation;
     }
 

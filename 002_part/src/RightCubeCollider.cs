@@ -17,7 +17,7 @@ public class RightCubeCollider : MonoBehaviour
 			{
 				if(currHits[i] == null)
 				{
-					currHits.RemoveAt(i);
+					currHits.RemoveAt(i--);
 				}
 			}
 			return currHits.Count == 0;

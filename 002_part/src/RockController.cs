@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class RockController : MonoBehaviour {
 
-  
+    bool movedCounted;
 
     void OnCollisionEnter(Collision collision)
     {
@@ -13,9 +13,11 @@ public class RockController : MonoBehaviour {
             AudioManager.instance.Play("Drop Rocks Ground");
             Debug.Log(collision.gameObject.name);
             StartCoroutine(ChangeRockProperties());
-            // Landing on the drop-check collider does not count as moving the rock.
-            if (collision.gameObject.name != "CheckDropPositionCollider")
+            // Landing on the drop-check collider does not count as moving the rock, and a bounce
+            // does not count it again.
+            if (collision.gameObject.name != "CheckDropPositionCollider" && !movedCounted)
             {
+                movedCounted = true;
                 RockStatusChecker.instance.RocksMovedFromOriginalLocation++;
             }
             

@@ -38,6 +38,8 @@ namespace StandIn
         public static readonly List<string> Logs = new List<string>();
 
         public static string Identifier { get; set; } = "com.standin.game";
+        /// <summary>Whether the player is a development build (Debug.isDebugBuild).</summary>
+        public static bool DebugBuild { get; set; } = true;
         public static int ScreenWidth { get; set; } = 1920;
         public static int ScreenHeight { get; set; } = 1080;
 
@@ -197,8 +199,8 @@ namespace StandIn
 
             foreach (var call in invokes.ToList())
             {
-                if (call.frame == frame || Time.time < call.at) continue;
-                invokes.Remove(call);
+                // A call cancelled by an earlier one this frame is no longer in the list.
+                if (call.frame == frame || Time.time < call.at || !invokes.Remove(call)) continue;
                 if (call.owner) Call(call.owner, call.method, null);
             }
 
@@ -386,6 +388,8 @@ namespace StandIn
 
         internal static void Invoke(MonoBehaviour owner, string method, float delay) => invokes.Add((owner, method, Time.time + delay, frame));
 
+        internal static void CancelInvoke(MonoBehaviour owner, string method) => invokes.RemoveAll(i => i.owner == (object)owner && i.method == method);
+
         // ---- Instantiate ----
 
         internal static GameObject Clone(GameObject source)
@@ -455,6 +459,7 @@ namespace StandIn
             activeScene = new Scene { name = "", buildIndex = -1 };
             dataPath = null;
             Identifier = "com.standin.game";
+            DebugBuild = true;
             ScreenWidth = 1920;
             ScreenHeight = 1080;
             Time.Reset();

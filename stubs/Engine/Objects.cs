@@ -231,6 +231,8 @@ namespace UnityEngine
         public void StopAllCoroutines() => Host.StopCoroutines(this, null);
 
         public void Invoke(string methodName, float time) => Host.Invoke(this, methodName, time);
+
+        public void CancelInvoke(string methodName) => Host.CancelInvoke(this, methodName);
     }
 
     public sealed class Coroutine : YieldInstruction

@@ -52,6 +52,8 @@ namespace UnityEngine
         public static int touchCount => currentTouches.Length;
         public static Touch[] touches => currentTouches.ToArray();
         public static Touch GetTouch(int index) => currentTouches[index];
+        /// <summary>Host side sets it: the mouse's screen position.</summary>
+        public static Vector3 mousePosition { get; set; }
 
         /// <summary>Host side: a key goes down (pressed this frame) or up (released this frame).</summary>
         public static void SetKey(KeyCode key, bool pressed)
@@ -82,6 +84,7 @@ namespace UnityEngine
             EndFrame();
             held.Clear();
             mouseHeld.Clear();
+            mousePosition = Vector3.zero;
             currentTouches = new Touch[0];
         }
     }
@@ -113,6 +116,8 @@ namespace UnityEngine
 
     public static class Debug
     {
+        public static bool isDebugBuild => Host.DebugBuild;
+
         public static void Log(object message)
         {
             Host.Logs.Add(message?.ToString());
