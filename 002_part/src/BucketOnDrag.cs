@@ -22,6 +22,12 @@ public class BucketOnDrag : MonoBehaviour
         distance = Vector3.Distance(transform.position, bucket.transform.position);
     }
 
+    // The first touch, or the mouse when no finger is down.
+    Vector3 InputPosition()
+    {
+        return Input.touchCount > 0 ? (Vector3)Input.touches[0].position : Input.mousePosition;
+    }
+
     Ray GenerateMouseRay(Vector3 inputPos)
     {
         // Builds a world ray from the near clip plane to the far clip plane under the screen
@@ -40,7 +46,6 @@ public class BucketOnDrag : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // The first touch drags, or the mouse when no finger is down.
         if (Input.GetMouseButtonDown(0) || (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began))
         {
             TouchDown();
@@ -57,7 +62,7 @@ public class BucketOnDrag : MonoBehaviour
 
     public void TouchDown()
     {
-        Ray mouseRay = GenerateMouseRay(Input.touchCount > 0 ? (Vector3)Input.touches[0].position : Input.mousePosition);
+        Ray mouseRay = GenerateMouseRay(InputPosition());
 
         RaycastHit hit;
 
@@ -73,7 +78,7 @@ public class BucketOnDrag : MonoBehaviour
             // The plane faces opposite the bucket's forward and passes through the grabbed point.
             objPlane = new Plane(bucket.transform.forward * -1, grab.transform.position);
 
-            Ray mousepos = Camera.main.ScreenPointToRay(Input.touchCount > 0 ? (Vector3)Input.touches[0].position : Input.mousePosition);
+            Ray mousepos = Camera.main.ScreenPointToRay(InputPosition());
 
             float rayd;
             objPlane.Raycast(mousepos, out rayd);
@@ -86,7 +91,7 @@ public class BucketOnDrag : MonoBehaviour
     {
         if (grab == null) { return; }
 
-        Ray mousepos = Camera.main.ScreenPointToRay(Input.touchCount > 0 ? (Vector3)Input.touches[0].position : Input.mousePosition);
+        Ray mousepos = Camera.main.ScreenPointToRay(InputPosition());
         float rayd;
         if (objPlane.Raycast(mousepos, out rayd))
         {
@@ -99,7 +104,7 @@ public class BucketOnDrag : MonoBehaviour
 
     public float GetFingerDistance()
     {
-        Ray mousepos = Camera.main.ScreenPointToRay(Input.touchCount > 0 ? (Vector3)Input.touches[0].position : Input.mousePosition);
+        Ray mousepos = Camera.main.ScreenPointToRay(InputPosition());
         float rayd;
         if (objPlane.Raycast(mousepos, out rayd))
         {
