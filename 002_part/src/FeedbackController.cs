@@ -62,11 +62,11 @@ public class FeedbackController : MonoBehaviour
         FemaleInspectorFeedback inspector = FindObjectOfType<FemaleInspectorFeedback>();
 
         // Good feedback only when all three stars were earned.
-        bool NoFeedback = LevelDoneData.correctStar && LevelDoneData.damageStar && LevelDoneData.timeStar;
+        bool isGood = LevelDoneData.correctStar && LevelDoneData.damageStar && LevelDoneData.timeStar;
 
-        PlayFeedbackAudio(NoFeedback);
+        PlayFeedbackAudio(isGood);
 
-        inspector.ShowFeedback(NoFeedback);
+        inspector.ShowFeedback(isGood);
 
         SetBadges();
     }
@@ -123,9 +123,8 @@ public class FeedbackController : MonoBehaviour
     {
         string levelName = LevelDoneData.levelIdentifier;
         int numberOfStars = CalculateStars();
-        // Set true when Controls is 0, the combined stick-and-bucket setup, though the key says
-        // simple.
-        bool advancedControls = (PlayerPrefs.GetInt("Controls") == 0);
+        // A Controls value of 0 means simple controls, the combined stick-and-bucket setup.
+        bool usedSimpleControls = (PlayerPrefs.GetInt("Controls") == 0);
 
         const string eventKey = "levelUpdate";
         
@@ -134,7 +133,7 @@ public class FeedbackController : MonoBehaviour
         // Level name is sent wrapped in literal quotes, unlike the numeric and bool values.
         dataPairs.Add(new Pair<string, string>("levelName", "\"" + levelName + "\""));
         dataPairs.Add(new Pair<string, string>("numberOfStars", numberOfStars.ToString()));
-        dataPairs.Add(new Pair<string, string>("usedSimpleControls", advancedControls.ToString()));
+        dataPairs.Add(new Pair<string, string>("usedSimpleControls", usedSimpleControls.ToString()));
 
         EventManagerBase.SendDataEvent(eventKey, dataPairs);
     }

@@ -36,12 +36,12 @@ public class JoyStickUIController : MonoBehaviour
     public void SetStickMovementUI()
     {
         //Get the Image
-        Image joyStickImage1 = leftJoyStick.GetComponent<Image>();
+        Image joyStickImage = leftJoyStick.GetComponent<Image>();
         // The right stick stays hidden until the boom step shows it.
         righJoyStick.TurnOffGameObject();
         //Set the sprite
 
-        SetJoyStickImage(capsule, joyStickImage1);
+        SetJoyStickImage(capsule, joyStickImage);
         leftCapsuleRings.SetActive(true);
         leftJoyStick.Show();
         leftCapsulePanel.ShowPanel();

@@ -88,9 +88,9 @@ public class RockDigAndDropController : MonoBehaviour
 
     void RemoveFromAllLists(Collider other)
     {
-        foreach (BoundsCollider bodsCollider in colliders)
+        foreach (BoundsCollider boundsCollider in colliders)
         {
-            bodsCollider.RemoveColliderFromList(other);
+            boundsCollider.RemoveColliderFromList(other);
         }
 
     }

@@ -40,10 +40,10 @@ public class SimpleFeedbackController : MonoBehaviour
         {
             // A BonusInspectorFeedback must exist in the scene, because the result is used without
             // a null check.
-            BonusInspectorFeedback feedbackController = FindObjectOfType<BonusInspectorFeedback>();
+            BonusInspectorFeedback inspector = FindObjectOfType<BonusInspectorFeedback>();
             bool isGoodAll = LevelDoneData.correctStar && LevelDoneData.damageStar && LevelDoneData.timeStar;
             PlayFeedbackAudio(isGoodAll);
-            feedbackController.ShowFeedback(isGoodAll);
+            inspector.ShowFeedback(isGoodAll);
         }
         else
         {
@@ -154,7 +154,7 @@ public class SimpleFeedbackController : MonoBehaviour
             "FeedbackGood2",
             "FeedbackGood3"
         };
-        string[] repeatNames = new string[
+        string[] badNames = new string[
             3
         ] {
             "FeedbackBad1",
@@ -169,8 +169,8 @@ public class SimpleFeedbackController : MonoBehaviour
         }
         else
         {
-            int randomIndex = Random.Range(0, repeatNames.Length);
-            AudioManager.instance.Play(repeatNames[randomIndex]);
+            int randomIndex = Random.Range(0, badNames.Length);
+            AudioManager.instance.Play(badNames[randomIndex]);
         }
     }
 
