@@ -10,7 +10,7 @@ public class AspectRatioFitterExtensions : MonoBehaviour
         fitter = GetComponent<AspectRatioFitter>();
         // Screens 1.8:1 or wider fit inside the parent, narrower ones envelope it; checked once in
         // Awake.
-        float ratio = (float)Screen.width / (float)Screen.height;
+        float ratio = (float)Screen.width / Screen.height;
         if (ratio >= 1.8f)
             fitter.aspectMode = AspectRatioFitter.AspectMode.FitInParent;
         else

@@ -27,7 +27,7 @@ public class BasketballDigAndDropController : MonoBehaviour
     /// <summary>
     /// Example: 2 of 4 gives 0.5; maxFill must be above zero.
     /// </summary>
-    public float FillLevel => (float)currentFill / (float)maxFill;
+    public float FillLevel => (float)currentFill / maxFill;
 
     public int Score
     {
@@ -83,7 +83,7 @@ public class BasketballDigAndDropController : MonoBehaviour
             AudioManager.instance.Play("Basketball Scoop");
             currentFill++;
             // The clamp keeps fill within 0 to maxFill.
-            currentFill = (int)Mathf.Clamp((float)currentFill, 0f, (float)maxFill);
+            currentFill = Mathf.Clamp(currentFill, 0, maxFill);
             RemoveFromAllLists(other);
             currentbasketballPickupController = other.GetComponent<BasketballPickupController>();
             currentbasketballPickupController.TurnOnOffBasketball(false);
@@ -147,7 +147,7 @@ public class BasketballDigAndDropController : MonoBehaviour
     void DropBasketball()
     {
         currentFill--;
-        currentFill = (int)Mathf.Clamp((float)currentFill, 0f, (float)maxFill);
+        currentFill = Mathf.Clamp(currentFill, 0, maxFill);
 
         animatorController.SetBucketFill(this.FillLevel);
 

@@ -32,7 +32,7 @@ public class BucketCollider : MonoBehaviour
 	public float GetFillLevel()
 	{
         // Returns Infinity or NaN when maxFill is 0.
-        return (float)(this.currentFill) / this.maxFill;
+        return (float)currentFill / maxFill;
 	}
 
 	public bool canMove

@@ -26,7 +26,7 @@ public class BucketDigAndDropController : MonoBehaviour
     public bool IsEmpty => currentFill <= 0;
     public bool IsFull => currentFill >= maxFill;
 
-    public float FillLevel => ((float)currentFill / (float)maxFill);
+    public float FillLevel => (float)currentFill / maxFill;
     public Transform rayCenter;
     public Transform rayLeft;
     public Transform rayRight;
@@ -73,7 +73,7 @@ public class BucketDigAndDropController : MonoBehaviour
         {
             AudioManager.instance.Play("Dig Dirt");
             currentFill++;
-            currentFill = (int)Mathf.Clamp(currentFill, 0, maxFill);
+            currentFill = Mathf.Clamp(currentFill, 0, maxFill);
 
             // The dirt is about to be destroyed, so it is removed from blocking lists first, since
             // it will never send a trigger exit.
@@ -172,7 +172,7 @@ public class BucketDigAndDropController : MonoBehaviour
         }
 
         currentFill--;
-        currentFill = (int)Mathf.Clamp(currentFill, 0, maxFill);
+        currentFill = Mathf.Clamp(currentFill, 0, maxFill);
 
         if (!isAlternate)
         {

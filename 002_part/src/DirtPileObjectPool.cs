@@ -46,7 +46,7 @@ public class DirtPileObjectPool : MonoBehaviour
         // returned.
         if (willGrow)
         {
-            GameObject obj = (GameObject)Instantiate(pooledObject);
+            GameObject obj = Instantiate(pooledObject);
             obj.SetActive(false);
             pooledObjects.Add(obj);
             return obj;

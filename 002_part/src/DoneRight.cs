@@ -12,14 +12,14 @@ public class DoneRight : MonoBehaviour
     public void CheckCorrectness()
     {
         // Each truck needs at least 90 percent: 45 of 50 dirt cubes gives 0.9 and passes.
-        float dirtPercentage = (float) DirtStatusChecker.instance.dirtCubesInDirtTruck / (float)DirtStatusChecker.instance.totalNumberOfDirtCubes;
+        float dirtPercentage = (float)DirtStatusChecker.instance.dirtCubesInDirtTruck / DirtStatusChecker.instance.totalNumberOfDirtCubes;
         
         if (dirtPercentage >= 0.9f)
         {
             dirtCorrect = true;
         }
 
-        float rockPercentage = (float) RockStatusChecker.instance.rocksInRockTruck / (float)RockStatusChecker.instance.totalNumberOfRocks;
+        float rockPercentage = (float)RockStatusChecker.instance.rocksInRockTruck / RockStatusChecker.instance.totalNumberOfRocks;
 
         if (rockPercentage >= 0.9f)
         {

@@ -16,7 +16,7 @@ public class FPS : MonoBehaviour {
     }
 
     void Start(){
-		fpsText = GetComponent<Text> () as Text;
+		fpsText = GetComponent<Text> ();
 	}
 	
 	// Function to calculate and show FPS

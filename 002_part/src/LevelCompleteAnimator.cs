@@ -13,7 +13,7 @@ public class LevelCompleteAnimator : MonoBehaviour
     {
         // The shared text is set to COMPLETE! each time because tutorial steps overwrite it with
         // feedback.
-        text.GetComponent<UnityEngine.UI.Text>().text = "COMPLETE!";
+        text.GetComponent<Text>().text = "COMPLETE!";
         AudioManager.instance.Play("Task Complete");
 
         // Hides the listed in-level UI before the panel appears.
@@ -44,7 +44,7 @@ public class LevelCompleteAnimator : MonoBehaviour
     public void TutorialStepComplete(string feedbackString)
     {
         AudioManager.instance.Play("Task Complete");
-        text.GetComponent<UnityEngine.UI.Text>().text = feedbackString;
+        text.GetComponent<Text>().text = feedbackString;
 
         ShowPanel();
 

@@ -46,7 +46,7 @@ public class RockDigAndDropController : MonoBehaviour
         get
         {
             // Fill ratio from 0 to 1, e.g. 3 of 5 gives 0.6. maxFill must be above zero.
-            return (float)currentFill / (float)maxFill;
+            return (float)currentFill / maxFill;
         }
     }
 
@@ -67,7 +67,7 @@ public class RockDigAndDropController : MonoBehaviour
         {
             AudioManager.instance.Play("Scoop Rocks");
             currentFill++;
-            currentFill = (int)Mathf.Clamp(currentFill, 0, maxFill);
+            currentFill = Mathf.Clamp(currentFill, 0, maxFill);
             // The rock is removed from every BoundsCollider list before Destroy, so none of them
             // keeps a reference to it.
             RemoveFromAllLists(other);
@@ -137,7 +137,7 @@ public class RockDigAndDropController : MonoBehaviour
     void DropRocks()
     {
         currentFill--;
-        currentFill = (int)Mathf.Clamp(currentFill, 0, maxFill);
+        currentFill = Mathf.Clamp(currentFill, 0, maxFill);
         
         if (!isAlternate)
         {

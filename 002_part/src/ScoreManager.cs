@@ -86,7 +86,7 @@ public class ScoreManager : MonoBehaviour
 
     void GoToNextScene()
     {
-        SceneChanger.instance.LoadScene(UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex + 1);
+        SceneChanger.instance.LoadScene(SceneManager.GetActiveScene().buildIndex + 1);
     }
 
     public void CalculateDamageStar()

@@ -101,6 +101,6 @@ public class SetDirtVoxDiggableStates : MonoBehaviour
     bool Dug90PercentofCorrectTiles()
     {
         // E.g. 45 of 50 gives 0.9 and passes, 44 fails. totalCorrectDug must be above zero.
-        return ((float)correctDug / (float)totalCorrectDug) >= .9f;
+        return (float)correctDug / totalCorrectDug >= .9f;
     }
 }

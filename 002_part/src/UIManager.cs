@@ -21,7 +21,7 @@ public class UIManager : MonoBehaviour
     {
         // For example, 2160x1080 gives 2.0, so the side objects are used; 1920x1080 gives about
         // 1.78, so they are not.
-        aspectRatio = (float)Screen.width / (float)Screen.height;
+        aspectRatio = (float)Screen.width / Screen.height;
 
         if (aspectRatio >= 1.8f)
             is18by9 = true;
