@@ -93,8 +93,7 @@ public class AlternateJoyStickController : MonoBehaviour, IDragHandler, IPointer
         inputPoint = Vector2.zero;
         joyStickImage.rectTransform.anchoredPosition = Vector3.zero;
 
-        float a = 0;
-        Y = a;
-        X = a;
+        Y = 0;
+        X = 0;
     }
 }

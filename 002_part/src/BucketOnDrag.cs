@@ -38,9 +38,7 @@ public class BucketOnDrag : MonoBehaviour
         Vector3 mousePosF = Camera.main.ScreenToWorldPoint(mousePosFar);
         Vector3 mousePosN = Camera.main.ScreenToWorldPoint(mousePosNear);
 
-        Ray mr = new Ray(mousePosN, mousePosF - mousePosN);
-
-        return mr;
+        return new Ray(mousePosN, mousePosF - mousePosN);
     }
 
     // Update is called once per frame

@@ -470,17 +470,13 @@ public class GenerateDirtGrid : MonoBehaviour
         // Flips y so that world height maps to the reversed row order GridPointToWorld uses.
         y = yCount - y - 1;
 
-        Vector3 returnVal = new Vector3(x, y, z);
-
-        return returnVal;
+        return new Vector3(x, y, z);
     }
 
     public Vector3 GridPointToWorld(Vector3 gridPoint)
     {
-        Vector3 returnVal = new Vector3(startPos.x - gridPoint.x * oneFeetInMeters,
-           startPos.y + ((yCount - gridPoint.y - 1)) * oneFeetInMeters, startPos.z - gridPoint.z * oneFeetInMeters);
-
-        return returnVal;
+        return new Vector3(startPos.x - gridPoint.x * oneFeetInMeters,
+           startPos.y + (yCount - gridPoint.y - 1) * oneFeetInMeters, startPos.z - gridPoint.z * oneFeetInMeters);
     }   
     #endregion
     #region rounding function

@@ -132,9 +132,7 @@ public class JoyStickController : MonoBehaviour, IDragHandler, IPointerUpHandler
         inputPoint = Vector2.zero;
         joyStickImage.rectTransform.anchoredPosition = Vector3.zero;
 
-        float value = 0.0f;
-
-        Y = value;
-        X = value;
+        Y = 0.0f;
+        X = 0.0f;
     }
 }

@@ -147,16 +147,14 @@ public class SimpleFeedbackController : MonoBehaviour
     /// </summary>
     private static void PlayFeedbackAudio(bool isGood)
     {
-        string[] goodNames = new string[
-            3
-        ] {
+        string[] goodNames =
+        {
             "FeedbackGood1",
             "FeedbackGood2",
             "FeedbackGood3"
         };
-        string[] badNames = new string[
-            3
-        ] {
+        string[] badNames =
+        {
             "FeedbackBad1",
             "FeedbackBad2",
             "FeedbackBad3"

@@ -73,7 +73,6 @@ public class TaskSelect : MonoBehaviour
     {
         int numberOfStars = DataController.instance.GetStarsForALevel(levelIdentifier);
         SetStars(numberOfStars);
-        return;
     }
 
     /// <summary>

@@ -28,7 +28,7 @@ public class TruckRockController : MonoBehaviour
 
     private void PlayRockMissSound()
     {
-        string[] missNames = new string[3] {
+        string[] missNames = {
             "Boo1",
             "Boo2",
             "Boo3"

@@ -152,7 +152,6 @@ public class TutorialController : MonoBehaviour
     {
         joyStickUIController.HideAllUI();
         max = false;
-        // Clears both flags; reads max after it has just been set to false.
-        min = max;
+        min = false;
     }
 }
