@@ -53,10 +53,10 @@ public class ExcavatorAnimatorController : MonoBehaviour {
 
     private void SetRuntimeAnimatorController()
     {
-        // Controls 0 picks the controller with one combined stick-and-bucket clip; any other value
-        // uses separate stick and bucket clips.
+        // Simple controls pick the controller with one combined stick-and-bucket clip; any other
+        // value uses separate stick and bucket clips.
         controls = PlayerPrefs.GetInt("Controls");
-        if (controls == 0)
+        if (controls == (int)Controls.Simple)
         {
             animator.runtimeAnimatorController = Resources.Load("Animation/ExcavatorController") as RuntimeAnimatorController;
         }
@@ -73,7 +73,7 @@ public class ExcavatorAnimatorController : MonoBehaviour {
 
     public virtual void PlayExcavatorAnimations()
     {
-        if (controls == 0)
+        if (controls == (int)Controls.Simple)
         {
             animator.Play(stickAndBucket.clipName, stickAndBucket.layer, stickAndBucket.NormalizedTime);
         }
@@ -88,7 +88,7 @@ public class ExcavatorAnimatorController : MonoBehaviour {
         animator.Play(fill.clipName, fill.layer, fill.NormalizedTime);
 
         SetBoom();
-        if (controls == 0)
+        if (controls == (int)Controls.Simple)
         {
             SetStickAndBucket();
         }

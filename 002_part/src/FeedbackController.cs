@@ -123,8 +123,7 @@ public class FeedbackController : MonoBehaviour
     {
         string levelName = LevelDoneData.levelIdentifier;
         int numberOfStars = CalculateStars();
-        // A Controls value of 0 means simple controls, the combined stick-and-bucket setup.
-        bool usedSimpleControls = (PlayerPrefs.GetInt("Controls") == 0);
+        bool usedSimpleControls = (PlayerPrefs.GetInt("Controls") == (int)Controls.Simple);
 
         const string eventKey = "levelUpdate";
         

@@ -82,15 +82,15 @@ public class JoyStickController : MonoBehaviour, IDragHandler, IPointerUpHandler
                 {
                     // Rereads the setting here because it may have changed since Start.
                     controls = PlayerPrefs.GetInt("Controls");
-                    if(controls == 0) _X = 0;
+                    if(controls == (int)Controls.Simple) _X = 0;
                 }
             }
 
             else
             {
-                if(controls == 0)
+                if(controls == (int)Controls.Simple)
                 {
-                    // With controls set to 0, only the left stick keeps horizontal input.
+                    // With simple controls, only the left stick keeps horizontal input.
                     _X = (currentSide != Side.Left) ? 0 : _X;
                 }
 

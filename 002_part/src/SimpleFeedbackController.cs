@@ -111,8 +111,8 @@ public class SimpleFeedbackController : MonoBehaviour
     {
         string levelName = LevelDoneData.levelIdentifier;
         int numberOfStars = CalculateStars();
-        // A Controls value of 0 means simple controls. A missing key also reads as 0.
-        bool usedSimpleControls = PlayerPrefs.GetInt("Controls") == 0;
+        // A missing key reads as 0, which is Simple.
+        bool usedSimpleControls = PlayerPrefs.GetInt("Controls") == (int)Controls.Simple;
 
         string eventName = "levelUpdate";
 
