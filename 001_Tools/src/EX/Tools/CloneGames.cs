@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -39,7 +40,7 @@ namespace EX.Tools
             admobAdAgent.interstitialAdUnitIdAndroid = currentGame.AdmoID.Replace(" ",string.Empty);
             unityAds.gameId = currentGame.UnityAdsID.Replace(" ",string.Empty);
         }
-        public System.Collections.Generic.List<GameItem> gameItems= new System.Collections.Generic.List<GameItem>();
+        public List<GameItem> gameItems= new List<GameItem>();
         
     }
 }
