@@ -7,7 +7,7 @@ public class BucketOnDrag : MonoBehaviour
 {
     GameObject grab;
     Plane objPlane;
-    Vector3 m;
+    Vector3 offset;
     public Transform bucket;
     public Transform excavator;
     public Transform sphereTargert;
@@ -81,7 +81,7 @@ public class BucketOnDrag : MonoBehaviour
             float rayd;
             objPlane.Raycast(mousepos, out rayd);
             // The offset keeps the object from jumping so that its centre sits under the finger.
-            m = grab.transform.position - mousepos.GetPoint(rayd);
+            offset = grab.transform.position - mousepos.GetPoint(rayd);
         }
     }
 
@@ -95,7 +95,7 @@ public class BucketOnDrag : MonoBehaviour
         {
             if (!outOfRange)
             {
-                grab.transform.position = mousepos.GetPoint(rayd) + m;
+                grab.transform.position = mousepos.GetPoint(rayd) + offset;
             }
         }
     }
@@ -108,7 +108,7 @@ public class BucketOnDrag : MonoBehaviour
         {
             // Distance of the would-be drag position from the excavator, for comparing against
             // radius. Returns 0 when the ray misses the plane.
-            return Vector3.Distance(mousepos.GetPoint(rayd) + m, excavator.position); 
+            return Vector3.Distance(mousepos.GetPoint(rayd) + offset, excavator.position); 
         }
 
         return 0;

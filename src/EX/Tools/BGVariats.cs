@@ -9,13 +9,13 @@ namespace EX.Tools
 {
     public class BGVariats : CloneBehaviour
     {
-        Image spriteRenderer;
+        Image image;
         public List<BG> bGs=new List<BG>();
 
         protected override void Awake()
         {
             base.Awake();
-            spriteRenderer = GetComponent<Image>();
+            image = GetComponent<Image>();
             InitBg();
         }
         
@@ -26,7 +26,7 @@ namespace EX.Tools
             // Single throw.
             if (bGs.Any(obj => obj.PackageName == cloneGames.GetCurrenGame().PackageName))
             {
-                spriteRenderer.sprite = bGs.Single(obj => obj.PackageName == cloneGames.GetCurrenGame().PackageName)
+                image.sprite = bGs.Single(obj => obj.PackageName == cloneGames.GetCurrenGame().PackageName)
                     .sprite;
             }
         }
